@@ -24,8 +24,7 @@ public class GameMsg : MonoBehaviour {
 
 	private void DealGameMsg(MessageDate msg)
 	{
-		// This handler takes only main command 4. Sub-commands without a case, including 11, are
-		// ignored, so DealMsg_4_11 is never reached from here.
+		// This handler takes only main command 4. Sub-commands without a case are ignored.
 		if(msg.MessageCmd != 4)
 			return;
 
@@ -36,7 +35,7 @@ public class GameMsg : MonoBehaviour {
 		//开始//
 		case 10:this.DealMsg_4_10(msg); break;
 		//翻赖子//
-		case 11: break;
+		case 11:this.DealMsg_4_11(msg); break;
 		//设置财富//
 		case 12:this.DealMsg_4_12(msg); break;
 		//弃牌//
@@ -93,7 +92,7 @@ public class GameMsg : MonoBehaviour {
 		MessageManage.SendMessage(md);
 	}
 	//try oper//
-	public void SendMsg_4_21(PaiOper oper,byte pai,byte type)
+	public void SendMsg_4_21(PaiOper oper,byte pai = 0,byte type = 0)
 	{
 		MessageDate md = new MessageDate();
 		MessageManage.InitMessageHead(md, 4, 21);

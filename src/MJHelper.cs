@@ -149,7 +149,7 @@ public class MJHelper
 	}
 	
 	//操作记录
-	public void Re_Oper(byte playerindex, PaiOper oper, byte pai, byte type)
+	public void Re_Oper(byte playerindex, PaiOper oper, byte pai, byte type = 0)
 	{
 		switch (oper)
 		{

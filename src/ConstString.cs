@@ -1,0 +1,6 @@
+public class ConstString
+{
+    public static ConstString Constring = new ConstString();
+
+    public string strmenkan, strCreateDeskTip;
+}

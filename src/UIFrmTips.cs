@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIFrmTips : UIFrmBase
+{
+    public void Show(string text) { }
+    public void Hide() { }
+}
