@@ -2,12 +2,81 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 皮子杠,赖子杠,补花牌
+/// 皮子杠,赖子杠,补花牌: one tile per kong, a row of cnPaiNum per seat along xoffset.
 /// </summary>
 public class BuhuaPai : PaiArr
 {
-    public void Init() { }
-    public void ShowOper(byte playerIndex, PaiOper oper, byte pai) { }
-    public void ReConncet(List<byte>[] pai) { }
-    public List<byte> GetPlayerPai(byte playerindex) { return null; }
+    // 赖子4 + 皮子3 + 补花4 也放得下
+    private const int cnPaiNum = 12;
+
+    private List<Majiang>[] AllPai = new List<Majiang>[cnPlayerNum];
+    private int[] buhuaIndex = new int[cnPlayerNum];
+
+    void Start()
+    {
+        for (int j = 0; j < cnPlayerNum; j++)
+        {
+            AllPai[j] = new List<Majiang>();
+            for (int i = 0; i < cnPaiNum; i++)
+            {
+                GameObject obj = Instantiate(prefPai) as GameObject;
+                Majiang majp = obj.GetComponent<Majiang>();
+                majp.SetParent(keyPoint[j]);
+                majp.LocalPos = xoffset * i;
+                majp.Visible = false;
+                AllPai[j].Add(majp);
+            }
+        }
+    }
+
+    public void Init()
+    {
+        for (int j = 0; j < cnPlayerNum; j++)
+        {
+            buhuaIndex[j] = 0;
+            foreach (Majiang pai in AllPai[j])
+                pai.Visible = false;
+        }
+    }
+
+    public void ShowOper(byte playerIndex, PaiOper oper, byte pai)
+    {
+        bool done = Add(playerIndex, pai);
+        Debug.Log("座位" + playerIndex + " " + SoundHelper.OperName(oper) + " " + pai + (done ? "" : " (放不下)"));
+    }
+
+    bool Add(byte seat, byte pai)
+    {
+        if (buhuaIndex[seat] >= cnPaiNum)
+            return false;
+        Majiang mj = AllPai[seat][buhuaIndex[seat]++];
+        mj.PaiVal = pai;
+        mj.Owner = seat;
+        mj.Visible = true;
+        mj.SetLaizi(LaiziArr, GangArr);
+        return true;
+    }
+
+    public void ReConncet(List<byte>[] pai)
+    {
+        Init();
+        for (byte j = 0; j < cnPlayerNum && j < pai.Length; j++)
+        {
+            if (pai[j] == null)
+                continue;
+            foreach (byte val in pai[j])
+                Add(j, val);
+        }
+    }
+
+    public List<byte> GetPlayerPai(byte playerindex)
+    {
+        List<byte> ret = new List<byte>();
+        foreach (Majiang pai in AllPai[playerindex])
+        {
+            if (pai.Visible)
+                ret.Add(pai.PaiVal);
+        }
+        return ret;
+    }
 }

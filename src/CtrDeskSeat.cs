@@ -1,12 +1,34 @@
 using UnityEngine;
 
 /// <summary>
-/// 桌面方位
+/// 桌面方位: banker, tiles left on the wall, whose turn. Seats are local indices, -1 = none.
 /// </summary>
 public class CtrDeskSeat : MonoBehaviour
 {
-    public void Init() { }
-    public void ShowZhuang(byte playerIndex) { }
-    public void ShowLeft(int num) { }
-    public void ShowOper(byte playerIndex) { }
+    public int Zhuang { get; private set; }
+    public int Left { get; private set; }
+    public int CurrSeat { get; private set; }
+
+    void Awake() { Init(); }
+
+    public void Init()
+    {
+        Zhuang = -1;
+        Left = 0;
+        CurrSeat = -1;
+    }
+
+    public void ShowZhuang(byte playerIndex)
+    {
+        Zhuang = playerIndex;
+        Debug.Log("庄家 座位" + playerIndex);
+    }
+
+    public void ShowLeft(int num)
+    {
+        Left = num;
+        Debug.Log("剩余 " + num + " 张");
+    }
+
+    public void ShowOper(byte playerIndex) { CurrSeat = playerIndex; }
 }

@@ -8,25 +8,168 @@ public class Majiang : MonoBehaviour
 {
     public event MjClick eventPai;
 
-    public byte PaiVal { get; set; }
-    public byte Huase { get { return 0; } }
+    private byte paiVal;
+    private bool to2D;
+    private bool to3D;
+    private Vector3 localPos;
+
+    // 飞出去之前的朝向, 落回本地位置时还原
+    private bool flying;
+    private Quaternion homeRot;
+    private Quaternion homeLocalRot;
+
+    // 换了牌值就去掉赖子/皮子标记, 要再 SetLaizi
+    public byte PaiVal
+    {
+        get { return paiVal; }
+        set
+        {
+            if (value != paiVal)
+            {
+                IsLaizi = false;
+                IsPizi = false;
+            }
+            paiVal = value;
+        }
+    }
+
+    // 花色, MJHelper.getPaiHuase 的区间
+    public byte Huase
+    {
+        get
+        {
+            if (paiVal < 8) return 1;
+            if (paiVal < 19) return 2;
+            if (paiVal < 30) return 3;
+            if (paiVal < 41) return 4;
+            return 0;
+        }
+    }
+
     public byte Owner { get; set; }
-    public bool Visible { get; set; }
+
+    // 隐藏即收起: 再用时是正面朝上的新牌
+    public bool Visible
+    {
+        get { return gameObject.activeSelf; }
+        set
+        {
+            gameObject.SetActive(value);
+            if (!value)
+                TurnRound = false;
+        }
+    }
+
+    // 扣着(背面朝上)
     public bool TurnRound { get; set; }
-    public bool To2D { get; set; }
-    public bool To3D { get; set; }
+
+    // 显示方式: 设为 true 时同时显示这张牌
+    public bool To2D
+    {
+        get { return to2D; }
+        set { SetMode(value, to3D && !value); }
+    }
+
+    public bool To3D
+    {
+        get { return to3D; }
+        set { SetMode(to2D && !value, value); }
+    }
+
+    void SetMode(bool is2D, bool is3D)
+    {
+        to2D = is2D;
+        to3D = is3D;
+        if (is2D || is3D)
+            Visible = true;
+    }
+
     public bool ISelected { get; set; }
     public bool EventsEnable { get; set; }
-    public Vector3 LocalPos { get; set; }
 
-    public void SetLocalPos(Vector3 pos) { }
-    public void SetParent(Transform parent) { }
-    public void MoveTo(Vector3 pos) { }
-    public void MoveTo(Vector3 pos, float time) { }
-    public void MoveTo(Vector3 pos, Vector3 scale, float time) { }
-    public void MoveTo(Transform from, Transform to) { }
-    public void MoveBack(Vector3 pos, float time) { }
-    public void PlayAni(MjAni ani) { }
-    public void PlayAni(MjAni ani, bool play) { }
-    public void SetLaizi(List<byte> laizi, List<byte> gang) { }
+    public bool IsLaizi { get; private set; }
+    public bool IsPizi { get; private set; }
+
+    // 只能通过 PaiArr.ChangeColor 改
+    public MjColor Color { get; internal set; }
+
+    // 本位: 设置时牌也放到这里
+    public Vector3 LocalPos
+    {
+        get { return localPos; }
+        set
+        {
+            localPos = value;
+            Land(value);
+        }
+    }
+
+    public void SetLocalPos(Vector3 pos) { LocalPos = pos; }
+
+    public void SetParent(Transform parent) { transform.parent = parent; }
+
+    public void MoveTo(Vector3 pos) { Land(pos); }
+
+    // 移动都是瞬间完成的, time 不用
+    public void MoveTo(Vector3 pos, float time) { Land(pos); }
+
+    public void MoveTo(Vector3 pos, Vector3 scale, float time)
+    {
+        Land(pos);
+        transform.localScale = scale;
+    }
+
+    // 落到 to 的世界位置和朝向; from 只是起点, 瞬移用不到
+    public void MoveTo(Transform from, Transform to)
+    {
+        if (!flying)
+        {
+            homeRot = transform.rotation;
+            homeLocalRot = transform.localRotation;
+            flying = true;
+        }
+        transform.position = to.position;
+        transform.rotation = to.rotation;
+    }
+
+    public void MoveBack(Vector3 pos, float time) { Land(pos); }
+
+    void Land(Vector3 pos)
+    {
+        if (flying)
+        {
+            transform.rotation = homeRot;
+            transform.localRotation = homeLocalRot;
+            flying = false;
+        }
+        transform.localPosition = pos;
+    }
+
+    public void PlayAni(MjAni ani) { PlayAni(ani, true); }
+
+    public void PlayAni(MjAni ani, bool play)
+    {
+        Animation a = animation;
+        if (play && a != null)
+            a.Play(ani.ToString());
+    }
+
+    public void SetLaizi(List<byte> laizi, List<byte> gang)
+    {
+        IsLaizi = laizi != null && laizi.Contains(paiVal);
+        IsPizi = gang != null && gang.Contains(paiVal);
+    }
+
+    // 鼠标事件由宿主用 SendMessage 调; 隐藏的牌收不到鼠标
+    void OnMouseUpAsButton() { Raise(0); }
+
+    void OnMouseEnter() { Raise(1); }
+
+    void OnMouseExit() { Raise(2); }
+
+    void Raise(int way)
+    {
+        if (EventsEnable && Visible && eventPai != null)
+            eventPai(this, way);
+    }
 }

@@ -23,8 +23,46 @@ public class PaiArr : MonoBehaviour
     public static List<byte> LaiziArr;
     public static List<byte> GangArr;
 
-    public static void SetLaizi(List<byte> laizi, List<byte> gang) { }
-    public static void ChangeColor(Majiang pai, MjColor col) { }
-    public static void ReColor() { }
-    public static void UnLockColor() { }
+    // 变过颜色的牌
+    private static List<Majiang> colorPai = new List<Majiang>();
+
+    public static void SetLaizi(List<byte> laizi, List<byte> gang)
+    {
+        LaiziArr = laizi;
+        GangArr = gang;
+    }
+
+    public static void ChangeColor(Majiang pai, MjColor col)
+    {
+        if (pai == null)
+            return;
+        pai.Color = col;
+        if (col == MjColor.normal)
+            colorPai.Remove(pai);
+        else if (!colorPai.Contains(pai))
+            colorPai.Add(pai);
+    }
+
+    /// <summary>
+    /// Back to normal, except unclick tiles: a hover-out must not undo the ting dim.
+    /// </summary>
+    public static void ReColor() { Restore(false); }
+
+    /// <summary>
+    /// The unclick tiles back to normal.
+    /// </summary>
+    public static void UnLockColor() { Restore(true); }
+
+    private static void Restore(bool unclick)
+    {
+        for (int i = colorPai.Count - 1; i >= 0; i--)
+        {
+            Majiang pai = colorPai[i];
+            if ((pai.Color == MjColor.unclick) == unclick)
+            {
+                pai.Color = MjColor.normal;
+                colorPai.RemoveAt(i);
+            }
+        }
+    }
 }
