@@ -1,10 +1,67 @@
+using System;
 using UnityEngine;
 
+/// <summary>
+/// 每日任务: 今天的对局, 碰, 杠, 胡的次数
+/// </summary>
 public class DayTaskWWW : MonoBehaviour
 {
-    public static DayTaskWWW Self;
+    private static DayTaskWWW self = null;
+    public static DayTaskWWW Self { get { return self; } }
 
-    public void Begin() { }
-    public void Oper(byte playerIndex, PaiOper oper, byte pai) { }
-    public void Suanfen(SuanfenRet sf) { }
+    public DateTime Day { get; private set; }
+    public int Rounds { get; private set; }
+    public int Pengs { get; private set; }
+    public int Gangs { get; private set; }
+    public int Wins { get; private set; }
+
+    void Awake()
+    {
+        if (self == null) self = this;
+        Day = DateTime.Today;
+    }
+
+    //开始一局
+    public void Begin()
+    {
+        checkDay();
+        Rounds++;
+        log();
+    }
+
+    //自己 (序号 0) 的碰和杠
+    public void Oper(byte playerIndex, PaiOper oper, byte pai)
+    {
+        if (playerIndex != 0) return;
+        checkDay();
+        if (oper == PaiOper.OPER_PENG)
+            Pengs++;
+        else if (oper == PaiOper.OPER_MGANG || oper == PaiOper.OPER_BGANG || oper == PaiOper.OPER_AGANG)
+            Gangs++;
+        else
+            return;
+        log();
+    }
+
+    //自己胡牌
+    public void Suanfen(SuanfenRet sf)
+    {
+        if (sf.isHuangzhuang || sf.WinnerIndex != 0) return;
+        checkDay();
+        Wins++;
+        log();
+    }
+
+    // 换了一天: 重新计数
+    private void checkDay()
+    {
+        if (DateTime.Today == Day) return;
+        Day = DateTime.Today;
+        Rounds = Pengs = Gangs = Wins = 0;
+    }
+
+    private void log()
+    {
+        Debug.Log("今日任务: 对局 " + Rounds + " 碰 " + Pengs + " 杠 " + Gangs + " 胡 " + Wins);
+    }
 }

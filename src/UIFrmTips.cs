@@ -1,7 +1,22 @@
 using UnityEngine;
 
+/// <summary>
+/// 文字提示窗口
+/// </summary>
 public class UIFrmTips : UIFrmBase
 {
-    public void Show(string text) { }
-    public void Hide() { }
+    public string Text { get; private set; }
+
+    public void Show(string text)
+    {
+        IsShow = true;
+        Text = text;
+        Debug.Log("提示: " + text);
+    }
+
+    public void Hide()
+    {
+        IsShow = false;
+        Text = null;
+    }
 }

@@ -1,10 +1,48 @@
 using UnityEngine;
 
+/// <summary>
+/// 界面管理: 找窗口, 全局提示, 离开牌桌
+/// </summary>
 public class UIManage : MonoBehaviour
 {
-    public static UIManage Self;
+    private static UIManage self = null;
+    public static UIManage Self { get { return self; } }
 
-    public T GetFrm<T>() where T : UIFrmBase { return null; }
-    public void ShowAllSuccesTips(string text, int time) { }
-    public void LeaveGame() { }
+    // 全局提示, 空 = 没有
+    public string TipsText { get; private set; }
+    private float tipsLeft = 0;
+
+    void Awake()
+    {
+        if (self == null) self = this;
+        TipsText = string.Empty;
+    }
+
+    //场景里这个类型的窗口 (窗口不会隐藏 GameObject)
+    public T GetFrm<T>() where T : UIFrmBase
+    {
+        T[] frms = Object.FindObjectsOfType<T>();
+        return frms.Length > 0 ? frms[0] : null;
+    }
+
+    public void ShowAllSuccesTips(string text, int time)
+    {
+        TipsText = text;
+        tipsLeft = time;
+        Debug.Log("提示: " + text);
+    }
+
+    //回到大厅
+    public void LeaveGame()
+    {
+        GameRun.Self.Hide();
+        Debug.Log("离开牌桌, 回到大厅");
+    }
+
+    void Update()
+    {
+        if (tipsLeft <= 0) return;
+        tipsLeft -= Time.deltaTime;
+        if (tipsLeft <= 0) TipsText = string.Empty;
+    }
 }

@@ -1,13 +1,129 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// 吃碰杠听胡的操作按钮, 加一个"过"
+/// </summary>
 public class uiGameOper : MonoBehaviour
 {
-    public static uiGameOper Self;
+    private static uiGameOper self = null;
+    public static uiGameOper Self { get { return self; } }
 
     public bool pengClick = false;
+    // 显示中的操作, 空 = 隐藏
+    public List<PlayerOper> Opers { get; private set; }
+    // 是不是别人打出的牌
+    public bool IsDachu { get; private set; }
+    public bool TingBtn { get; private set; }
+    private int ver = 0;
 
-    public void CheckOper(bool isDachu, byte pai) { }
-    public void Hide() { }
-    public void HideShowTing() { }
-    public void ShowTingBtn(bool val) { }
+    void Awake()
+    {
+        if (self == null) self = this;
+        Opers = new List<PlayerOper>();
+    }
+
+    public void CheckOper(bool isDachu, byte pai)
+    {
+        Hide();
+        StartCoroutine(waitShow(ver, isDachu));
+    }
+
+    // 等服务器回答问胡, 拒绝的胡会从 CurrOper 里去掉
+    IEnumerator waitShow(int v, bool isDachu)
+    {
+        MJHelper helper = GameRun.Self.mjHelper;
+        while (helper.IsAskingHu)
+        {
+            yield return null;
+            if (v != ver) yield break;
+        }
+        if (helper.CurrOper.Count == 0) yield break;
+        IsDachu = isDachu;
+        Opers = new List<PlayerOper>(helper.CurrOper);
+        string text = "操作:";
+        for (int i = 0; i < Opers.Count; i++)
+        {
+            PlayerOper op = Opers[i];
+            text += " [" + (i + 1) + "]" + OperName(op.Oper);
+            if (op.Oper != PaiOper.OPER_TING)
+            {
+                text += " " + op.Pai;
+                GameRun.Self.ActiveOperPai(op);
+            }
+        }
+        Debug.Log(text + " [" + (Opers.Count + 1) + "]过");
+    }
+
+    //点击第 index 个操作 (从 0 开始)
+    public void OperClick(int index)
+    {
+        if (index < 0 || index >= Opers.Count) { Debug.Log("没有这个操作"); return; }
+        PlayerOper op = Opers[index];
+        Hide();
+        if (op.Oper == PaiOper.OPER_TING)
+        {
+            // 听: 接着点要打的牌
+            GameRun.Self.tingClick = true;
+            GameRun.Self.ActiveOperPai(op);
+            Debug.Log("听牌: 请选择要打出的牌");
+        }
+        else
+        {
+            GameMsg.Self.SendMsg_4_21(op.Oper, op.Pai, 0);
+        }
+    }
+
+    //点击过
+    public void PassClick()
+    {
+        if (Opers.Count == 0) { Debug.Log("没有可以过的操作"); return; }
+        bool peng = Opers.Exists(o => o.Oper == PaiOper.OPER_PENG);
+        bool dachu = IsDachu;
+        Hide();
+        PaiArr.ReColor();
+        if (dachu)
+        {
+            GameMsg.Self.SendMsg_4_21(PaiOper.OPER_GUO);
+            if (peng) pengClick = true;
+        }
+    }
+
+    public void Hide()
+    {
+        ver++;
+        Opers = new List<PlayerOper>();
+    }
+
+    //不保存听牌提示, 没有要隐藏的
+    public void HideShowTing()
+    {
+    }
+
+    public void ShowTingBtn(bool val)
+    {
+        TingBtn = val;
+    }
+
+    private static string OperName(PaiOper oper)
+    {
+        switch (oper)
+        {
+            case PaiOper.OPER_CHI_L:
+            case PaiOper.OPER_CHI_M:
+            case PaiOper.OPER_CHI_R: return "吃";
+            case PaiOper.OPER_PENG: return "碰";
+            case PaiOper.OPER_MGANG: return "明杠";
+            case PaiOper.OPER_BGANG: return "补杠";
+            case PaiOper.OPER_AGANG: return "暗杠";
+            case PaiOper.OPER_PIZI: return "皮子杠";
+            case PaiOper.OPER_LAIZIG: return "赖子杠";
+            case PaiOper.OPER_BUHUA: return "补花";
+            case PaiOper.OPER_TING: return "听";
+            case PaiOper.OPER_HU: return "胡";
+            case PaiOper.OPER_GUO: return "过";
+        }
+        return oper.ToString();
+    }
 }
