@@ -72,6 +72,7 @@ namespace UnityEngine
         {
             this.name = name;
             transform = new Transform();
+            transform.name = name;
             transform.gameObject = this;
             components.Add(transform);
             all.Add(this);
