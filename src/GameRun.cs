@@ -661,6 +661,7 @@ public class GameRun:MonoBehaviour
         uiUserinfo.Self.Reconnect();
         currDeskData.GangArr = gangArr;
         currDeskData.LaiziArr = laiziArr;
+        PaiArr.SetLaizi(laiziArr, gangArr);
         currDeskData.CaifuPower = caifu;
         currDeskData.DeskDijin = dijin * caifu;
         byte[] realPalyerIndex = new byte[4];

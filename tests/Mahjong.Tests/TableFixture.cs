@@ -124,9 +124,10 @@ public class TableFixture : IDisposable
         }
         // the tiles that end the round go to the tail
         Server.Wall = new[] { Pizi }.Concat(draws).Concat(rest.OrderBy(t => t == 32 || t == Laizi).ThenBy(t => t)).ToList();
-        Assert.True(StepUntil(() => uiMainOper.Self.ShowType == 1), "no start button");
+        if (uiMainOper.Self.ShowType != 1)
+            Finish();
         Scene.Command("start");
-        Assert.True(StepUntil(() => uiDaojishi.Self.TimeLeft > 0), "no first turn");
+        Assert.True(StepUntil(() => Hand().Count == client.Length && uiDaojishi.Self.TimeLeft > 0), "no first turn");
     }
 
     /// <summary>Plays on (the countdown discards for the player) until the round is over and the start button is back.</summary>
@@ -135,6 +136,12 @@ public class TableFixture : IDisposable
         Assert.True(StepUntil(() => uiSuanfen.Self.SuanfenLines.Count > 0 || uiMainOper.Self.ShowType == 1, 300), "round did not end");
         Scene.Command("continue");
         Assert.True(StepUntil(() => uiMainOper.Self.ShowType == 1), "no start button after the round");
+    }
+
+    /// <summary>Waits until the player may discard and the hand takes clicks.</summary>
+    public void WaitTurn()
+    {
+        Assert.True(StepUntil(() => GameRun.Self.CanChupai && Scene.Hand().All(m => m.EventsEnable)), "not the player's turn");
     }
 
     /// <summary>Clicks the hand's first tile of that value.</summary>
