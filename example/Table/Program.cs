@@ -60,14 +60,40 @@ public static class Program
                 string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length > 0 && words[0] == "quit")
                     break;
-                if (words.Length > 1 && words[0] == "wait")
-                    waitUntil = now + double.Parse(words[1]);
-                else
-                    scene.Command(line);
+                try
+                {
+                    if (words.Length > 1 && words[0] == "wait")
+                        waitUntil = now + double.Parse(words[1]);
+                    else if (words.Length > 1 && words[0] == "server" && server != null)
+                        ServerCommand(server, words);
+                    else
+                        scene.Command(line);
+                }
+                catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+                {
+                    Console.WriteLine(TableScene.Help);
+                }
             }
             Thread.Sleep(15);
         }
         if (server != null)
             server.Stop();
+    }
+
+    /// <summary>For tries: what only the server decides (seats are server sites 0..3).</summary>
+    static void ServerCommand(TableServer server, string[] words)
+    {
+        int[] n = new int[words.Length - 2];
+        for (int i = 0; i < n.Length; i++)
+            n[i] = int.Parse(words[i + 2]);
+        switch (words[1])
+        {
+            case "drop": server.DropClient(); break;
+            case "leave": server.BotLeave((byte)n[0]); break;
+            case "item": server.UseItem(n[0], (byte)n[1], (byte)n[2], n[3], n[4]); break;
+            case "away": server.SendAway(); break;
+            case "coins": server.Coins[n[0]] = n[1]; break;
+            default: Console.WriteLine(TableScene.Help); break;
+        }
     }
 }
