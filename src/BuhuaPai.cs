@@ -41,8 +41,8 @@ public class BuhuaPai : PaiArr
 
     public void ShowOper(byte playerIndex, PaiOper oper, byte pai)
     {
-        bool done = Add(playerIndex, pai);
-        Debug.Log("座位" + playerIndex + " " + SoundHelper.OperName(oper) + " " + pai + (done ? "" : " (放不下)"));
+        if (!Add(playerIndex, pai))
+            Debug.Log("座位" + playerIndex + " " + SoundHelper.OperName(oper) + " " + pai + " 放不下");
     }
 
     bool Add(byte seat, byte pai)
@@ -71,12 +71,6 @@ public class BuhuaPai : PaiArr
 
     public List<byte> GetPlayerPai(byte playerindex)
     {
-        List<byte> ret = new List<byte>();
-        foreach (Majiang pai in AllPai[playerindex])
-        {
-            if (pai.Visible)
-                ret.Add(pai.PaiVal);
-        }
-        return ret;
+        return PaiVals(AllPai[playerindex]);
     }
 }

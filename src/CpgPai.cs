@@ -59,8 +59,8 @@ public class CpgPai : PaiArr
 
     public void ShowOper(byte playerIndex, PaiOper oper, byte pai, bool ani)
     {
-        bool done = AddOper(playerIndex, oper, pai);
-        Debug.Log("座位" + playerIndex + " " + SoundHelper.OperName(oper) + " " + pai + (done ? "" : " (未显示)"));
+        if (!AddOper(playerIndex, oper, pai))
+            Debug.Log("座位" + playerIndex + " " + SoundHelper.OperName(oper) + " " + pai + " 未显示");
     }
 
     // BGANG 把该座位的碰变成杠; 显示不了返回 false
@@ -173,12 +173,6 @@ public class CpgPai : PaiArr
 
     public List<byte> GetPlayerPai(byte playerindex)
     {
-        List<byte> ret = new List<byte>();
-        foreach (Majiang pai in AllPai[playerindex])
-        {
-            if (pai.Visible)
-                ret.Add(pai.PaiVal);
-        }
-        return ret;
+        return PaiVals(AllPai[playerindex]);
     }
 }

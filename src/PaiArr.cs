@@ -53,6 +53,18 @@ public class PaiArr : MonoBehaviour
     /// </summary>
     public static void UnLockColor() { Restore(true); }
 
+    // 显示着的牌的值
+    protected static List<byte> PaiVals(List<Majiang> pais)
+    {
+        List<byte> ret = new List<byte>();
+        foreach (Majiang pai in pais)
+        {
+            if (pai.Visible)
+                ret.Add(pai.PaiVal);
+        }
+        return ret;
+    }
+
     private static void Restore(bool unclick)
     {
         for (int i = colorPai.Count - 1; i >= 0; i--)

@@ -11,6 +11,6 @@ public class UIFrmBase : MonoBehaviour
     // 按屏幕宽高比换算的宽度, 854x480 时为 854
     public static int normalScreenWidth
     {
-        get { return Screen.height > 0 ? normalScreenHeight * Screen.width / Screen.height : normalScreenHeight; }
+        get { return normalScreenHeight * Screen.width / Screen.height; }
     }
 }

@@ -16,6 +16,8 @@ public class uiGameOper : MonoBehaviour
     // 是不是别人打出的牌
     public bool IsDachu { get; private set; }
     public bool TingBtn { get; private set; }
+    // 听牌提示, 空 = 隐藏
+    public string TingText { get; private set; }
     private int ver = 0;
 
     void Awake()
@@ -46,7 +48,7 @@ public class uiGameOper : MonoBehaviour
         for (int i = 0; i < Opers.Count; i++)
         {
             PlayerOper op = Opers[i];
-            text += " [" + (i + 1) + "]" + OperName(op.Oper);
+            text += " [" + (i + 1) + "]" + SoundHelper.OperName(op.Oper);
             if (op.Oper != PaiOper.OPER_TING)
             {
                 text += " " + op.Pai;
@@ -67,7 +69,12 @@ public class uiGameOper : MonoBehaviour
             // 听: 接着点要打的牌
             GameRun.Self.tingClick = true;
             GameRun.Self.ActiveOperPai(op);
-            Debug.Log("听牌: 请选择要打出的牌");
+            // 听牌提示: 打哪张, 胡哪些
+            List<string> tips = new List<string>();
+            foreach (KeyValuePair<byte, List<byte>> kv in op.tingPaiDic)
+                tips.Add("打" + kv.Key + "胡" + string.Join("/", kv.Value));
+            TingText = "听牌: 请选择要打出的牌 " + string.Join(", ", tips);
+            Debug.Log(TingText);
         }
         else
         {
@@ -96,34 +103,13 @@ public class uiGameOper : MonoBehaviour
         Opers = new List<PlayerOper>();
     }
 
-    //不保存听牌提示, 没有要隐藏的
     public void HideShowTing()
     {
+        TingText = string.Empty;
     }
 
     public void ShowTingBtn(bool val)
     {
         TingBtn = val;
-    }
-
-    private static string OperName(PaiOper oper)
-    {
-        switch (oper)
-        {
-            case PaiOper.OPER_CHI_L:
-            case PaiOper.OPER_CHI_M:
-            case PaiOper.OPER_CHI_R: return "吃";
-            case PaiOper.OPER_PENG: return "碰";
-            case PaiOper.OPER_MGANG: return "明杠";
-            case PaiOper.OPER_BGANG: return "补杠";
-            case PaiOper.OPER_AGANG: return "暗杠";
-            case PaiOper.OPER_PIZI: return "皮子杠";
-            case PaiOper.OPER_LAIZIG: return "赖子杠";
-            case PaiOper.OPER_BUHUA: return "补花";
-            case PaiOper.OPER_TING: return "听";
-            case PaiOper.OPER_HU: return "胡";
-            case PaiOper.OPER_GUO: return "过";
-        }
-        return oper.ToString();
     }
 }

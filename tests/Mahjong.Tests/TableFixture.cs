@@ -104,11 +104,10 @@ public class TableFixture : IDisposable
     }
 
     /// <summary>
-    /// Starts a round as the player does and waits for its first turn. draws: the wall's
-    /// draws in order (site 3, 0, 1, the client, ...), by default 32 ending the round at site 3's
-    /// first draw.
+    /// The next round's wall. draws: the wall's draws in order (site 3, 0, 1, the client, ...),
+    /// by default 32 ending the round at site 3's first draw.
     /// </summary>
-    public void Round(byte[] client, byte[] site3 = null, params byte[] draws)
+    public void Rig(byte[] client, byte[] site3, byte[] draws)
     {
         Server.Hands = new[] { Far0, Far1, client, site3 ?? Ender };
         if (draws.Length == 0)
@@ -124,6 +123,12 @@ public class TableFixture : IDisposable
         }
         // the tiles that end the round go to the tail
         Server.Wall = new[] { Pizi }.Concat(draws).Concat(rest.OrderBy(t => t == 32 || t == Laizi).ThenBy(t => t)).ToList();
+    }
+
+    /// <summary>Starts a round as the player does and waits for its first turn.</summary>
+    public void Round(byte[] client, byte[] site3 = null, params byte[] draws)
+    {
+        Rig(client, site3, draws);
         if (uiMainOper.Self.ShowType != 1)
             Finish();
         Scene.Command("start");
@@ -136,6 +141,22 @@ public class TableFixture : IDisposable
         Assert.True(StepUntil(() => uiSuanfen.Self.SuanfenLines.Count > 0 || uiMainOper.Self.ShowType == 1, 300), "round did not end");
         Scene.Command("continue");
         Assert.True(StepUntil(() => uiMainOper.Self.ShowType == 1), "no start button after the round");
+    }
+
+    /// <summary>
+    /// Joins the table again. Once a settlement is over, joining readies the client by itself
+    /// (GameRun's desk init), as does a matched desk: that round is played out.
+    /// </summary>
+    public void Rejoin()
+    {
+        bool ready = MessageLogic.G_SuanFenOverState == 8 || Server.DeskType == 0;
+        Scene.Connect(Server.Port);
+        if (ready)
+        {
+            Assert.True(StepUntil(() => Hand().Count == 14 && uiDaojishi.Self.TimeLeft > 0 && uiMainOper.Self.ShowType == 0), "no round on joining");
+            Finish();
+        }
+        Assert.True(StepUntil(() => Desk.DeskType == Server.DeskType && uiMainOper.Self.ShowType == 1), "no start button on joining");
     }
 
     /// <summary>Waits until the player may discard and the hand takes clicks.</summary>

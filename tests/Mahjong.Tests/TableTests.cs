@@ -67,12 +67,14 @@ public class TableTests
     {
         byte[] hand = { 17, 17, 28, 28, 10, 11, 12, 21, 22, 23, 27, 33, 34, 36 };
         t.Round(hand, null, 17, 28, 5, 6, 7, 32);
+        int pengs = DayTaskWWW.Self.Pengs;
         t.Click("tile", 33);
         Assert.True(t.StepUntil(() => t.OperIndex(PaiOper.OPER_PENG) > 0));
         t.Scene.Command("op " + t.OperIndex(PaiOper.OPER_PENG));
         t.WaitTurn();
         Assert.Equal(new byte[] { 17, 17, 17 }, t.Tiles0Meld());
         Assert.Equal(11, t.Hand().Count);
+        Assert.Equal(pengs + 1, DayTaskWWW.Self.Pengs);
         t.Click("tile", 36);
         // site 3 draws and lets 28 go: pass
         Assert.True(t.StepUntil(() => t.OperIndex(PaiOper.OPER_PENG) > 0));
@@ -128,6 +130,8 @@ public class TableTests
         // the client draws 1 and lets it go without a click
         Assert.True(t.StepUntil(() => PaiArr.CurrDachuPai != null && PaiArr.CurrDachuPai.Owner == 0 && PaiArr.CurrDachuPai.PaiVal == 1, 20));
         t.Finish();
+        // the settlement lifts the dim
+        Assert.All(t.Scene.Hand(), m => Assert.Equal(MjColor.normal, m.Color));
     }
 
     [Fact]
@@ -135,6 +139,7 @@ public class TableTests
     {
         byte[] hand = { 10, 11, 12, 13, 14, 15, 21, 22, 23, 24, 25, 26, 34, 35 };
         t.Round(hand, null, 5, 6, 7, 34);
+        int wins = DayTaskWWW.Self.Wins;
         t.Scene.Command("op " + t.OperIndex(PaiOper.OPER_TING));
         t.Click("tile", 35);
         Assert.True(t.StepUntil(() => t.OperIndex(PaiOper.OPER_HU) > 0));
@@ -146,6 +151,7 @@ public class TableTests
         // 10 base x 1 power x 1 fan from each of the three others
         Assert.Contains("得分 30", uiSuanfen.Self.SuanfenLines[0]);
         Assert.Contains("得分 -10", uiSuanfen.Self.SuanfenLines[1]);
+        Assert.Equal(wins + 1, DayTaskWWW.Self.Wins);
         t.Scene.Command("continue");
         Assert.True(t.StepUntil(() => uiMainOper.Self.ShowType == 1));
     }
@@ -250,8 +256,9 @@ public class TableTests
         // back at the table: the players join again
         GameRun.Self.EnterRoomRet = 0;
         GameRun.Self.Show();
-        t.Scene.Connect(t.Server.Port);
-        Assert.True(t.StepUntil(() => uiUserinfo.Self.SeatText[2].Contains(Desk.Players[2].Nick) && Desk.Players[2].Nick != ""));
+        t.Rejoin();
+        Assert.Equal("电脑1", Desk.Players[2].Nick);
+        Assert.Contains("电脑1", uiUserinfo.Self.SeatText[2]);
         Assert.Equal(0, Room.currRoomInfo.roomIndex);
     }
 
@@ -324,8 +331,26 @@ public class TableTests
                     second.Kill();
             }
         }
-        t.Scene.Connect(t.Server.Port);
-        Assert.True(t.StepUntil(() => uiMainOper.Self.ShowType == 1));
+        t.Rejoin();
+    }
+
+    [Fact]
+    public void MatchedDesk_PlayOnCheckReadiesTheClientItself()
+    {
+        t.Rig(TableFixture.Plain, null, new byte[0]);
+        t.Server.DeskType = 0;
+        int rounds = DayTaskWWW.Self.Rounds;
+        try
+        {
+            t.Rejoin();
+        }
+        finally
+        {
+            t.Server.DeskType = 1;
+        }
+        Assert.Equal(0, Desk.DeskType);
+        Assert.True(DayTaskWWW.Self.Rounds > rounds);
+        t.Rejoin();
     }
 
     static string ReadUntil(Process p, System.Func<string, bool> match)
