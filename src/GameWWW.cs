@@ -22,7 +22,10 @@ public class GameWWW : MonoBehaviour
         {
             Texture2D tex = new Texture2D(2, 2);
             if (tex.LoadImage(File.ReadAllBytes(localPath)))
+            {
+                Debug.Log("图片读取缓存: " + localPath);
                 return tex;
+            }
         }
         Task.Run(() => download(localPath, url, arg, callback));
         return null;
@@ -48,8 +51,11 @@ public class GameWWW : MonoBehaviour
             Texture2D tex = new Texture2D(2, 2);
             if (!tex.LoadImage(data))
                 fail(2, url, "不是图片", arg, callback);
-            else if (callback != null)
-                callback(0, tex, arg);
+            else
+            {
+                Debug.Log("图片已下载: " + url);
+                if (callback != null) callback(0, tex, arg);
+            }
         });
     }
 

@@ -13,11 +13,6 @@ public class Majiang : MonoBehaviour
     private bool to3D;
     private Vector3 localPos;
 
-    // 飞出去之前的朝向, 落回本地位置时还原
-    private bool flying;
-    private Quaternion homeRot;
-    private Quaternion homeLocalRot;
-
     // 换了牌值就去掉赖子/皮子标记, 要再 SetLaizi
     public byte PaiVal
     {
@@ -100,7 +95,7 @@ public class Majiang : MonoBehaviour
         set
         {
             localPos = value;
-            Land(value);
+            transform.localPosition = value;
         }
     }
 
@@ -108,42 +103,25 @@ public class Majiang : MonoBehaviour
 
     public void SetParent(Transform parent) { transform.parent = parent; }
 
-    public void MoveTo(Vector3 pos) { Land(pos); }
+    public void MoveTo(Vector3 pos) { transform.localPosition = pos; }
 
     // 移动都是瞬间完成的, time 不用
-    public void MoveTo(Vector3 pos, float time) { Land(pos); }
+    public void MoveTo(Vector3 pos, float time) { transform.localPosition = pos; }
 
     public void MoveTo(Vector3 pos, Vector3 scale, float time)
     {
-        Land(pos);
+        transform.localPosition = pos;
         transform.localScale = scale;
     }
 
     // 落到 to 的世界位置和朝向; from 只是起点, 瞬移用不到
     public void MoveTo(Transform from, Transform to)
     {
-        if (!flying)
-        {
-            homeRot = transform.rotation;
-            homeLocalRot = transform.localRotation;
-            flying = true;
-        }
         transform.position = to.position;
         transform.rotation = to.rotation;
     }
 
-    public void MoveBack(Vector3 pos, float time) { Land(pos); }
-
-    void Land(Vector3 pos)
-    {
-        if (flying)
-        {
-            transform.rotation = homeRot;
-            transform.localRotation = homeLocalRot;
-            flying = false;
-        }
-        transform.localPosition = pos;
-    }
+    public void MoveBack(Vector3 pos, float time) { transform.localPosition = pos; }
 
     public void PlayAni(MjAni ani) { PlayAni(ani, true); }
 
