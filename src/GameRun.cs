@@ -809,6 +809,11 @@ public class GameRun:MonoBehaviour
         playerBuhuaPai.ReConncet(bugang);
         playerDeskPai.ReConncet(zhuangidx, saizi, leftNum, gangNum, pizi);
         playerDachupai.ReConncet(dachu, otherdapai);
+        if (waitfor > 1)
+        {
+            byte last = dachu[otherdapai][dachu[otherdapai].Count - 1];
+            playerDachupai.Chupai(otherdapai, (byte)(last > 50 ? last - 50 : last), last > 50);
+        }
         mjHelper.ReConncet(laiziArr, gangArr, mypai, cpg[0], cpgoper[0]);
         if (currDeskData.isTingpai[0])
         {
@@ -820,8 +825,8 @@ public class GameRun:MonoBehaviour
         if (waitfor == 1)
         {
             currDeskData.DeskLeftPai = leftNum;
-            mjHelper.CheckOperZimo(hands[0], leftNum);
-            uiGameOper.Self.CheckOper(false, hands[0]);
+            mjHelper.CheckOperZimo(0, leftNum);
+            uiGameOper.Self.CheckOper(false, 0);
             uiDaojishi.Self.ShowOper(2, 8);
         }
         else if(waitfor==2)

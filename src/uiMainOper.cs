@@ -47,6 +47,7 @@ public class uiMainOper : MonoBehaviour
     {
         if (ShowType != 2) { Debug.Log("下一局按钮没有显示"); return; }
         Hide();
+        GameRun.Self.G_Init(true);
         GameMsg.Self.SendMsg_4_100();
     }
 }

@@ -24,12 +24,17 @@ namespace GameServer
             public int Count(byte t) => Hand.Count(x => x == t);
         }
 
-        Random rng;
+        readonly Random rng = new Random();
         bool running;
         Phase phase;
-        byte me, banker, pizi, laizi;
-        int roundBase, roundPower;
+        byte banker = Me, pizi, laizi;
         byte[] dice;
+        int[] kongs = new int[4];       // each seat's kong score this round, in base x power
+        int[] doubles = { 1, 1, 1, 1 }; // from the items used this round (2_21 sends them)
+        int[] muted = new int[4];
+        bool[] empty = new bool[4];     // a bot left: the seat is taken again before the next deal
+        double nextRoundAt = -1;        // when 4_100 asks for the next round, -1 = not pending
+        byte pengPassed;                // the value the client let go a peng on, as MJHelper.checkPeng
         List<byte> wall;
         Seat[] seats;
         readonly List<byte[]> records = new List<byte[]>();   // 4_60 records [oper, site, tile, 0]
@@ -84,12 +89,19 @@ namespace GameServer
 
         void StartRound()
         {
-            me = ClientSite;
-            banker = Banker ?? me;
-            roundBase = Base;
-            roundPower = Power;
-            rng ??= new Random(Seed);
-            dice = Dice != null ? (byte[])Dice.Clone() : Enumerable.Range(0, 4).Select(_ => (byte)rng.Next(1, 7)).ToArray();
+            banker = Banker ?? banker;
+            nextRoundAt = -1;
+            kongs = new int[4];
+            doubles = new[] { 1, 1, 1, 1 };
+            muted = new int[4];
+            for (int s = 0; s < 4; s++)
+            {
+                if (!empty[s]) continue;
+                empty[s] = false;
+                Log($"{Nick(s)} takes seat {s}");
+                Send(PlayerMsg(20, s, 0));
+            }
+            dice = Enumerable.Range(0, 4).Select(_ => (byte)rng.Next(1, 7)).ToArray();
 
             // The full set less the given tiles, shuffled; it fills hands and the wall.
             var pool = Rules.AllValues.SelectMany(v => Enumerable.Repeat(v, 4)).ToList();
@@ -122,15 +134,15 @@ namespace GameServer
             running = true;
             phase = Phase.Deal;
 
-            Log($"round starts: banker seat {banker}, dice {string.Join(",", dice)}, client seat {me}, wall {wall.Count}");
+            Log($"round starts: banker seat {banker}, dice {string.Join(",", dice)}, client seat {Me}, wall {wall.Count}");
             for (int s = 0; s < 4; s++)
                 Send(new Msg(4, 1).U8(s).U8(20));
-            Send(new Msg(4, 12).I32(roundPower).I32(roundBase).I32(0).I32(0));
-            var deal = new Msg(4, 10).U8(me).U8(banker).U8(dice[0]).U8(dice[1]).U8(dice[2]).U8(dice[3])
-                .U8(0).U8(seats[me].Hand.Count);
-            foreach (byte t in seats[me].Hand) deal.U8(t);
+            Send(new Msg(4, 12).I32(Power).I32(Base).I32(0).I32(0));
+            var deal = new Msg(4, 10).U8(Me).U8(banker).U8(dice[0]).U8(dice[1]).U8(dice[2]).U8(dice[3])
+                .U8(0).U8(seats[Me].Hand.Count);
+            foreach (byte t in seats[Me].Hand) deal.U8(t);
             Send(deal);
-            Log($"client hand: {HandText(me)}");
+            Log($"client hand: {HandText(Me)}");
         }
 
         void FirstTurn()
@@ -143,6 +155,7 @@ namespace GameServer
         void StartTurn(int s, Kind k)
         {
             phase = Phase.Turn;
+            if (s == Me) pengPassed = 0;
             cur = s;
             kind = k;
             actAt = Now + BotDelay;
@@ -194,18 +207,31 @@ namespace GameServer
             claimFrom = s;
             clientAnswer = -1;
             clientOpts = new List<byte>();
-            if (s != me)
+            if (s != Me)
             {
-                Seat c = seats[me];
-                if (!c.Ting && c.Count(t) >= 2) clientOpts.Add(Peng);
-                if (c.Count(t) >= 3 && wall.Count > 0) clientOpts.Add(MGang);
-                if (c.Ting && Wins(me, t, out _, out _)) clientOpts.Add(Hu);
+                // Only what the client's MJHelper offers: no peng again on the value it let go,
+                // a kong in ting only when the hand stays ready, no hu on 10-14, 21-25, 32-36.
+                Seat c = seats[Me];
+                if (t != pengPassed) pengPassed = 0;
+                if (!c.Ting && c.Count(t) >= 2 && pengPassed == 0) clientOpts.Add(Peng);
+                if (c.Count(t) >= 3 && wall.Count > 0 && (!c.Ting || ReadyWithout(c, t))) clientOpts.Add(MGang);
+                bool noHu = t >= 10 && t <= 14 || t >= 21 && t <= 25 || t >= 32 && t <= 36;
+                if (c.Ting && !noHu && Wins(Me, t, out _, out _)) clientOpts.Add(Hu);
             }
             // Every discard stays on the table a bot delay (the client checks it too) before play goes on.
             phase = Phase.Claim;
             botAt = Now + BotDelay;
             deadline = Now + ClaimTimeout;
             if (clientOpts.Count > 0) Log($"waiting for the client's claim ({string.Join(", ", clientOpts.Select(o => OpName(o)))}) up to {ClaimTimeout}s");
+        }
+
+        // MJHelper.checkMgang in ting: three t out, one wild in, the laizi at face value.
+        bool ReadyWithout(Seat c, byte t)
+        {
+            var hand = new List<byte>(c.Hand);
+            for (int i = 0; i < 3; i++) hand.Remove(t);
+            hand.Add(Rules.Wild);
+            return Rules.Classify(hand, c.MeldTiles, Rules.Wild, out _) != 0;
         }
 
         byte BotClaim(int s)
@@ -226,8 +252,13 @@ namespace GameServer
 
         void Tick()
         {
+            if (nextRoundAt >= 0 && Now >= nextRoundAt)
+            {
+                nextRoundAt = -1;
+                Send(new Msg(4, 100).U8(2));
+            }
             if (!running) return;
-            if (phase == Phase.Turn && cur != me && Now >= actAt)
+            if (phase == Phase.Turn && cur != Me && Now >= actAt)
                 BotTurn();
             else if (phase == Phase.Claim && Now >= botAt)
             {
@@ -245,7 +276,7 @@ namespace GameServer
             for (int k = 1; k <= 3; k++)
             {
                 int s = (claimFrom + k) % 4;
-                int op = s == me ? (clientAnswer == Guo ? 0 : Math.Max(clientAnswer, 0)) : BotClaim(s);
+                int op = s == Me ? (clientAnswer == Guo ? 0 : Math.Max(clientAnswer, 0)) : BotClaim(s);
                 if (Rank(op) > Rank(bestOper)) { best = s; bestOper = op; }
             }
             if (best < 0) { Draw((claimFrom + 1) % 4); return; }
@@ -260,7 +291,11 @@ namespace GameServer
             AddRecords((byte)bestOper, best, claimTile, take + 1);
             Log($"{Nick(best)} {(bestOper == Peng ? "pengs" : "kongs")} {Rules.Name(claimTile)} from {Nick(claimFrom)}");
             Echo(best, (byte)bestOper, claimTile);
-            if (bestOper == MGang) Replace(best, MGang);
+            if (bestOper == MGang)
+            {
+                KongPay(best, claimFrom, 1);
+                Replace(best, MGang);
+            }
             else StartTurn(best, Kind.Meld);
         }
 
@@ -301,21 +336,34 @@ namespace GameServer
             AddRecords(AGang, s, t, 4);
             Log($"{Nick(s)} makes a concealed kong of {Rules.Name(t)}");
             Echo(s, AGang, t);
+            KongPay(s, -1, 2);
             Replace(s, AGang);
+        }
+
+        // Kongs are paid at a win's settlement, in base x power: an exposed kong 1 from the
+        // discarder, an added kong 1 and a concealed kong 2 from each other seat. A drawn game pays none.
+        void KongPay(int s, int from, int each)
+        {
+            for (int x = 0; x < 4; x++)
+            {
+                if (x == s || from >= 0 && x != from) continue;
+                kongs[x] -= each;
+                kongs[s] += each;
+            }
         }
 
         void ClientOper(byte oper, byte t)
         {
-            Seat c = seats?[me];
-            if (running && phase == Phase.Turn && cur == me)
+            Seat c = seats?[Me];
+            if (running && phase == Phase.Turn && cur == Me)
             {
                 if (oper == Discard || oper == Ting)
                 {
-                    if (c.Hand.Contains(t)) { DoDiscard(me, t, oper == Ting); return; }
+                    if (c.Hand.Contains(t)) { DoDiscard(Me, t, oper == Ting); return; }
                 }
                 else if (oper == AGang)
                 {
-                    if (c.Count(t) == 4 && wall.Count > 0) { ConcealedKong(me, t); return; }
+                    if (c.Count(t) == 4 && wall.Count > 0) { ConcealedKong(Me, t); return; }
                 }
                 else if (oper == BGang)
                 {
@@ -323,16 +371,17 @@ namespace GameServer
                     {
                         c.Hand.Remove(t);
                         c.Pengs.Remove(t);
-                        AddRecords(BGang, me, t, 1);
-                        Log($"{Nick(me)} adds {Rules.Name(t)} to its peng");
-                        Echo(me, BGang, t);
-                        Replace(me, BGang);
+                        AddRecords(BGang, Me, t, 1);
+                        Log($"{Nick(Me)} adds {Rules.Name(t)} to its peng");
+                        Echo(Me, BGang, t);
+                        KongPay(Me, -1, 1);
+                        Replace(Me, BGang);
                         return;
                     }
                 }
                 else if (oper == Hu)
                 {
-                    if (Wins(me, 0, out _, out _)) { Win(me, c.Hand.Contains(t) ? t : c.LastDraw, me); return; }
+                    if (Wins(Me, 0, out _, out _)) { Win(Me, c.Hand.Contains(t) ? t : c.LastDraw, Me); return; }
                 }
                 else if (oper == Guo)
                 {
@@ -346,6 +395,7 @@ namespace GameServer
                 {
                     Log("client passes");
                     clientAnswer = Guo;
+                    if (clientOpts.Contains(Peng)) pengPassed = claimTile;
                     return;
                 }
                 if (clientOpts.Contains(oper) && t == claimTile)
@@ -366,13 +416,13 @@ namespace GameServer
         // 4_22: may the client win now (its 14 on its turn, or its 13 plus the pending discard)?
         void AnswerHu()
         {
-            bool selfDraw = running && phase == Phase.Turn && cur == me;
-            bool onDiscard = running && phase == Phase.Claim && claimFrom != me;
+            bool selfDraw = running && phase == Phase.Turn && cur == Me;
+            bool onDiscard = running && phase == Phase.Claim && claimFrom != Me;
             long h0 = 0, h1 = 0;
-            bool yes = (selfDraw || onDiscard) && Wins(me, selfDraw ? (byte)0 : claimTile, out h0, out h1);
+            bool yes = (selfDraw || onDiscard) && Wins(Me, selfDraw ? (byte)0 : claimTile, out h0, out h1);
             if (!yes) h0 = h1 = 0;
             Log($"client asks to win: {(yes ? "yes" : "no")}");
-            Send(new Msg(4, 22).U8(me).U8(yes ? 0 : 1).I64(h0).I64(h1).I64(0));
+            Send(new Msg(4, 22).U8(Me).U8(yes ? 0 : 1).I64(h0).I64(h1).I64(0));
         }
 
         // Does seat s win with its hand (plus t when t != 0)? h0/h1 are the win words.
@@ -398,29 +448,30 @@ namespace GameServer
             Wins(s, selfDraw ? (byte)0 : tile, out long h0, out long h1);
             int fan = Rules.Fan(code);
             var losers = selfDraw ? Enumerable.Range(0, 4).Where(x => x != s).ToList() : new List<int> { from };
-            long each = (long)roundBase * roundPower * fan;
+            long each = (long)Base * Power * fan;
             var change = new long[4];
             foreach (int l in losers) { change[l] = -each; change[s] += each; }
+            for (int x = 0; x < 4; x++) change[x] += (long)kongs[x] * Base * Power;
             Log($"{Nick(s)} wins on {Rules.Name(tile)} {(selfDraw ? "by self-draw" : "from " + Nick(from))}: code {code}, fan {fan}, +{change[s]}");
 
             Echo(s, Hu, tile);
             var m48 = new Msg(4, 48).U8(s);
-            if (s == me)
+            if (s == Me)
             {
-                m48.I32(roundBase).I32(roundPower).I32(0).U8(0).U8(0).U8(0).I64(h0).I64(h1).I64(0).I32(fan).U8(losers.Count);
+                m48.I32(Base).I32(Power).I32(0).U8(0).U8(0).U8(0).I64(h0).I64(h1).I64(0).I32(fan).U8(losers.Count);
                 foreach (int l in losers) m48.U8(l);
             }
             Send(m48);
             var hand = new List<byte>(seats[s].Hand);
             if (!selfDraw) hand.Add(tile);
             Send(ShowHands(s, hand, tile));
-            var m50 = new Msg(4, 50).U8(1).U8(0).I32(roundBase * roundPower).I32(roundBase).I32(roundPower).I32(0)
+            var m50 = new Msg(4, 50).U8(1).U8(0).I32(Base * Power).I32(Base).I32(Power).I32(0)
                 .U8(0).U8(0).U8(0).U8(s).U8(from).U8(0xFF).U8(0).I64(code).I64(0).I64(0).U8(4);
             for (int x = 0; x < 4; x++)
-                m50.U8(x).I32(x == s ? fan : 0).I32(x == s ? fan : 0).I32(0).I64(change[x]).I64(0);
+                m50.U8(x).I32(x == s ? fan : 0).I32(x == s ? fan : 0).I32(kongs[x]).I64(change[x]).I64(0);
             Send(m50);
-            Send(new Msg(4, 100).U8(2));
-            running = false;
+            EndRound();
+            banker = (byte)s;
             for (int x = 0; x < 4; x++)
             {
                 Coins[x] += change[x];
@@ -434,8 +485,14 @@ namespace GameServer
             Log("the wall is empty: drawn game");
             Send(ShowHands(-1, null, 0));
             Send(new Msg(4, 50).U8(2));
-            Send(new Msg(4, 100).U8(2));
+            EndRound();
+        }
+
+        // The next-round question comes a while after the settlement, unless a round starts first.
+        void EndRound()
+        {
             running = false;
+            nextRoundAt = Now + NextRoundDelay;
         }
 
         // 4_49: every hand, the rest of the wall, the concealed kongs, the winning tile per site.
@@ -467,14 +524,14 @@ namespace GameServer
             var m = new Msg(4, 60).U8(banker);
             for (int s = 0; s < 4; s++) m.U8(seats[s].Ting ? 1 : 0);
             for (int s = 0; s < 4; s++) m.U8(seats[s].Hand.Count);
-            foreach (var g in seats[me].Hand.GroupBy(x => x).OrderBy(g => g.Key)) m.U8(g.Key).U8(g.Count());
+            foreach (var g in seats[Me].Hand.GroupBy(x => x).OrderBy(g => g.Key)) m.U8(g.Key).U8(g.Count());
             foreach (byte d in dice) m.U8(d);
             m.U8(pizi).U8(1).U8(laizi).U8(1).U8(pizi).U8(records.Count);
             foreach (byte[] r in records) m.U8(r[0]).U8(r[1]).U8(r[2]).U8(r[3]);
-            int waitfor = phase == Phase.Turn && cur == me && kind != Kind.Meld ? 1
+            int waitfor = phase == Phase.Turn && cur == Me && kind != Kind.Meld ? 1
                 : phase == Phase.Claim && clientOpts.Count > 0 && clientAnswer < 0 ? 2 : 0;
             Log($"table sent: waitfor {waitfor}, wall {wall.Count}, {records.Count} records");
-            return m.U8(waitfor).U8(wall.Count).U8(banker).I32(roundPower).I32(roundBase);
+            return m.U8(waitfor).U8(wall.Count).U8(banker).I32(Power).I32(Base);
         }
 
         string HandText(int s) => string.Join(" ", seats[s].Hand.OrderBy(x => x).Select(Rules.Name));

@@ -7,6 +7,8 @@ namespace GameServer
     // Tile values: honours 1..7, suits 10..18, 21..29, 32..40. The laizi (wild) fills any tile.
     static class Rules
     {
+        public const byte Wild = 43;    // a wildcard that no tile is: the laizi's face value stays
+
         public static readonly byte[] AllValues = Enumerable.Range(1, 40)
             .Where(v => v <= 7 || (v >= 10 && v <= 18) || (v >= 21 && v <= 29) || v >= 32)
             .Select(v => (byte)v).ToArray();

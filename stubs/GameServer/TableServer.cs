@@ -13,18 +13,18 @@ namespace GameServer
 {
     public partial class TableServer
     {
-        public byte ClientSite = 2;
+        const byte Me = 2;             // the client's site
+        const long RoomLimit = 100;
+        const int Base = 10, Power = 1;
+
         public byte DeskType = 1;
         public double BotDelay = 1.0;
         public double ClaimTimeout = 10.0;
-        public int Seed = Environment.TickCount;
+        public double NextRoundDelay = 15.0;    // from the settlement to the next-round question (4_100)
         public byte[][] Hands;
         public List<byte> Wall;
-        public byte[] Dice;
-        public byte? Banker;
+        public byte? Banker;                    // the next round's banker; by default the last winner's seat
         public long[] Coins = { 5000, 5000, 5000, 5000 };
-        public long RoomLimit = 100;
-        public int Base = 10, Power = 1;
 
         public int Port { get; private set; }
 
@@ -81,6 +81,7 @@ namespace GameServer
                 Log($"{Nick(site)} (seat {site}) leaves the table");
                 Send(new Msg(2, 20).U8(4));
                 Send(PlayerMsg(21, site, 0));
+                empty[site] = true;
             }
         }
 
@@ -91,6 +92,9 @@ namespace GameServer
                 string[] names = { "道具", "理牌", "放水", "加倍", "禁言卡", "砸蛋", "炸弹" };
                 string desc = $"{Nick(fromSite)}对{Nick(toSite)}使用了{names[item >= 0 && item < names.Length ? item : 0]}";
                 Log($"item {item} from seat {fromSite} to seat {toSite}: {desc}");
+                // Kept for the round: a double counts for its user, a mute card for its target.
+                if (item == 3) doubles[fromSite] = num;
+                if (item == 4) muted[toSite] = 1;
                 Send(new Msg(2, 75).I32(item).I32(num).I32(0).I32(Uid(fromSite)).I32(Uid(toSite))
                     .I32(0).I32(coinVal).Str(desc));
             }
@@ -105,8 +109,6 @@ namespace GameServer
             }
         }
 
-        // The client's seat: the round's while one runs, else the setting.
-        byte Me => running ? me : ClientSite;
         static int Uid(int site) => 10001 + site;
         string Nick(int site) => site == Me ? "玩家" : "电脑" + (site < Me ? site + 1 : site);
         double Now => clock.Elapsed.TotalSeconds;
@@ -114,7 +116,7 @@ namespace GameServer
 
         Msg PlayerMsg(byte type, int site, byte reconnecting) =>
             new Msg(2, 21).U8(type).U8(site).I32(Uid(site)).Str(Nick(site)).I64(Coins[site])
-                .U8(0).I32(1).I32(0).U8(reconnecting);
+                .U8(0).I32(doubles[site]).I32(muted[site]).U8(reconnecting);
 
         void AcceptLoop()
         {

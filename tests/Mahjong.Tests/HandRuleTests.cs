@@ -19,7 +19,7 @@ public class HandRuleTests
         Assert.True(helper.hu23333(Hand(11, 12, 13, 14, 15, 16, 21, 22, 23, 33, 33, 33, 5, 5)));
         // 13 missing from the first run, the wildcard in slot 43 stands for it
         Assert.True(helper.hu23333(Hand(11, 12, 43, 14, 15, 16, 21, 22, 23, 33, 33, 33, 5, 5)));
-        // without the wildcard the same hand is short a tile and has no pair left over
+        // no wildcard: 11 12 lack their 13, and the honours 5 6 7 make no run
         Assert.False(helper.hu23333(Hand(11, 12, 14, 15, 16, 21, 22, 23, 33, 33, 33, 5, 6, 7)));
     }
 }

@@ -43,6 +43,7 @@ public class TableFixture : IDisposable
     {
         Server.BotDelay = 0.02;
         Server.ClaimTimeout = 2;
+        Server.NextRoundDelay = 2;
         Server.Start();
         int webPort = FreePort();
         web.Prefixes.Add("http://127.0.0.1:" + webPort + "/");
@@ -109,6 +110,7 @@ public class TableFixture : IDisposable
     /// </summary>
     public void Rig(byte[] client, byte[] site3, byte[] draws)
     {
+        Server.Banker = 2;
         Server.Hands = new[] { Far0, Far1, client, site3 ?? Ender };
         if (draws.Length == 0)
             draws = new byte[] { 32 };
@@ -125,22 +127,22 @@ public class TableFixture : IDisposable
         Server.Wall = new[] { Pizi }.Concat(draws).Concat(rest.OrderBy(t => t == 32 || t == Laizi).ThenBy(t => t)).ToList();
     }
 
-    /// <summary>Starts a round as the player does and waits for its first turn.</summary>
+    /// <summary>Starts a round as the player does (start, or next once the server asks) and waits for its first turn.</summary>
     public void Round(byte[] client, byte[] site3 = null, params byte[] draws)
     {
         Rig(client, site3, draws);
-        if (uiMainOper.Self.ShowType != 1)
+        if (uiMainOper.Self.ShowType == 0)
             Finish();
-        Scene.Command("start");
+        Scene.Command(uiMainOper.Self.ShowType == 2 ? "next" : "start");
         Assert.True(StepUntil(() => Hand().Count == client.Length && uiDaojishi.Self.TimeLeft > 0), "no first turn");
     }
 
-    /// <summary>Plays on (the countdown discards for the player) until the round is over and the start button is back.</summary>
+    /// <summary>Plays on (the countdown discards for the player) until the round is over and the start (or next) button is back.</summary>
     public void Finish()
     {
-        Assert.True(StepUntil(() => uiSuanfen.Self.SuanfenLines.Count > 0 || uiMainOper.Self.ShowType == 1, 300), "round did not end");
+        Assert.True(StepUntil(() => uiSuanfen.Self.SuanfenLines.Count > 0 || uiMainOper.Self.ShowType > 0, 300), "round did not end");
         Scene.Command("continue");
-        Assert.True(StepUntil(() => uiMainOper.Self.ShowType == 1), "no start button after the round");
+        Assert.True(StepUntil(() => uiMainOper.Self.ShowType > 0), "no start button after the round");
     }
 
     /// <summary>
@@ -156,7 +158,7 @@ public class TableFixture : IDisposable
             Assert.True(StepUntil(() => Hand().Count == 14 && uiDaojishi.Self.TimeLeft > 0 && uiMainOper.Self.ShowType == 0), "no round on joining");
             Finish();
         }
-        Assert.True(StepUntil(() => Desk.DeskType == Server.DeskType && uiMainOper.Self.ShowType == 1), "no start button on joining");
+        Assert.True(StepUntil(() => Desk.DeskType == Server.DeskType && uiMainOper.Self.ShowType > 0), "no start button on joining");
     }
 
     /// <summary>Waits until the player may discard and the hand takes clicks.</summary>

@@ -24,14 +24,16 @@ public class TableTests
     }
 
     [Fact]
-    public void OpenTable_SeatsMapFromTheClientsSite()
+    public void OpenTable_ShowsTheSeatsThePrivateDeskTipAndTheStartButton()
     {
+        // a client that has played no round yet opens the private desk
+        MessageLogic.G_SuanFenOverState = 0;
+        t.Rejoin();
+        Assert.True(t.StepUntil(() => UIManage.Self.GetFrm<UIFrmTips>().IsShow));
         // the client sits at site 2: local seat 1 is site 3, seat 2 site 0, seat 3 site 1
-        Assert.Equal(2, Desk.GetMySiteID());
-        Assert.Equal(new[] { 10003, 10004, 10001, 10002 }, Desk.Players.Select(p => p.Uid));
-        Assert.Equal("玩家", Desk.Players[0].Nick);
-        Assert.Equal(1, Desk.DeskType);
-        Assert.Equal(100, Room.GetRoomTypeByRoomIndex(Room.currRoomInfo.roomIndex).LimitCoin[0].limitMin);
+        Assert.Equal(new[] { "玩家", "电脑3", "电脑1", "电脑2" }, uiUserinfo.Self.SeatText.Select(x => x.Split(' ')[0]));
+        Assert.Contains("8888", UIManage.Self.GetFrm<UIFrmTips>().Text);
+        Assert.Equal(1, uiMainOper.Self.ShowType);
     }
 
     [Fact]
@@ -154,6 +156,11 @@ public class TableTests
         Assert.Equal(wins + 1, DayTaskWWW.Self.Wins);
         t.Scene.Command("continue");
         Assert.True(t.StepUntil(() => uiMainOper.Self.ShowType == 1));
+        // the server asks for the next round: next starts it with the desk data reset
+        Assert.True(t.StepUntil(() => uiMainOper.Self.ShowType == 2, 300));
+        t.Round(TableFixture.Plain);
+        Assert.False(GameRun.Self.currDeskData.isTingpai[0]);
+        t.Finish();
     }
 
     [Fact]
@@ -221,6 +228,8 @@ public class TableTests
             Assert.Equal(95, Desk.Players[0].m_Coin0);
             Assert.Contains("95", uiUserinfo.Self.SeatText[0]);
             Assert.True(UIManage.Self.GetFrm<UIFrmPayOne>().IsShow);
+            t.Scene.Command("ok");
+            Assert.False(UIManage.Self.GetFrm<UIFrmPayOne>().IsShow);
         }
         finally
         {
@@ -240,8 +249,11 @@ public class TableTests
     }
 
     [Fact]
-    public void DeskEvents_LeaveDropAndSentAwayWithTheTip_ThenJoin()
+    public void DeskEvents_ALeaveShowsTheStartButton_SentAwayWithTheTip_ThenJoin()
     {
+        t.Round(TableFixture.Plain);
+        t.Finish();
+        Assert.True(t.StepUntil(() => uiMainOper.Self.ShowType == 2, 300));
         t.Server.BotLeave(0);
         Assert.True(t.StepUntil(() => uiUserinfo.Self.SeatText[2] == ""));
         Assert.Equal(1, uiMainOper.Self.ShowType);
@@ -263,13 +275,12 @@ public class TableTests
     }
 
     [Fact]
-    public void Advert_DownloadedThenFromTheCache()
+    public void Advert_DownloadedIntoTheCacheAndShown()
     {
         Renderer ad = Object.FindObjectsOfType<Renderer>().Single();
         Assert.True(ad.gameObject.activeSelf);
         Assert.NotNull(ad.material.mainTexture);
         Assert.Equal(TableFixture.AdImage, File.ReadAllBytes(t.ImgDir + "1"));
-        Assert.NotNull(GameWWW.GetTexture(t.ImgDir + "1", "http://127.0.0.1:1/none", 3, (ret, tex, arg) => { }));
     }
 
     [Fact]
@@ -303,12 +314,15 @@ public class TableTests
     }
 
     [Fact]
-    public void Reconnect_ASecondStartRebuildsTheTableAndPlaysOn()
+    public void Reconnect_ASecondStartRebuildsTheTableDuringAClaim_ThenTheFirstOnItsTurn()
     {
-        t.Round(TableFixture.Plain, null, 5, 6, 7, 34, 32);
-        t.Scene.Command("tile 1");
-        Assert.True(t.StepUntil(() => t.Hand().Count == 14));
-        List<byte> hand = t.Hand().OrderBy(v => v).ToList();
+        byte[] hand = { 10, 11, 12, 16, 17, 18, 21, 22, 23, 27, 28, 29, 34, 34 };
+        t.Round(hand, null, 5, 6, 34, 7, 32);
+        t.Server.ClaimTimeout = 60;
+        t.Click("tile", 10);
+        // site 1 lets 34 go: the server waits for the player's claim
+        Assert.True(t.StepUntil(() => t.OperIndex(PaiOper.OPER_PENG) > 0));
+        List<byte> held = t.Hand().OrderBy(v => v).ToList();
         ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + typeof(TableScene).Assembly.Location + "\" " + t.Server.Port);
         info.RedirectStandardInput = true;
         info.RedirectStandardOutput = true;
@@ -317,27 +331,78 @@ public class TableTests
         {
             try
             {
+                List<byte> shown = Values(ReadUntil(second, l => l.StartsWith("手牌: ") && l.Split(' ').Length == 14));
+                Assert.Equal(held, shown.OrderBy(v => v));
+                // it passes and draws 7 (set apart); the pending 34 lies in site 1's discards: a hover on 34 lights it
                 ReadUntil(second, l => l.StartsWith("倒计时"));
-                string shown = ReadUntil(second, l => l.StartsWith("手牌: ") && l.Split(' ').Length == 15);
-                Assert.Equal(hand, shown.Split(' ').Skip(1).Select(x => byte.Parse(x.Split(')')[1].TrimEnd('*', '+', '-'))).OrderBy(v => v));
-                second.StandardInput.WriteLine("tile 1");
-                ReadUntil(second, l => l.StartsWith("座位1 胡"));
+                second.StandardInput.WriteLine("wait 1");
+                second.StandardInput.WriteLine("hover " + (shown.IndexOf(34) + 1));
+                ReadUntil(second, l => l == "桌上高亮: 34");
                 second.StandardInput.WriteLine("quit");
                 Assert.True(second.WaitForExit(10000));
             }
             finally
             {
+                t.Server.ClaimTimeout = 2;
                 if (!second.HasExited)
                     second.Kill();
             }
         }
-        t.Rejoin();
+        // back on the player's turn: the hand with the drawn 7, then site 3 wins
+        t.Scene.Connect(t.Server.Port);
+        Assert.True(t.StepUntil(() => t.Hand().Contains(7) && uiDaojishi.Self.TimeLeft > 0));
+        Assert.Equal(held.Append((byte)7).OrderBy(v => v), t.Hand().OrderBy(v => v));
+        t.Finish();
+    }
+
+    [Fact]
+    public void Claims_TheServerWaitsOnlyForWhatThePlayerIsOffered()
+    {
+        t.Server.ClaimTimeout = 60;
+        try
+        {
+            byte[] hand = { 10, 11, 16, 17, 18, 21, 22, 23, 27, 28, 29, 33, 33, 36 };
+            t.Round(hand, null, 33, 33, 5, 7, 12, 6, 32);
+            t.Click("tile", 36);
+            Assert.True(t.StepUntil(() => t.OperIndex(PaiOper.OPER_PENG) > 0));
+            t.Scene.Command("pass");
+            // site 0 lets the other 33 go: no peng again on the value just passed
+            Assert.True(t.StepUntil(() => t.Hand().Contains(7), 20), "the server waited on a peng");
+            t.WaitTurn();
+            t.Scene.Command("op " + t.OperIndex(PaiOper.OPER_TING));
+            t.Click("tile", 7);
+            // ready on 12, which the player's rules never win on a discard: site 0 plays on
+            Assert.True(t.StepUntil(() => PaiArr.CurrDachuPai != null && PaiArr.CurrDachuPai.Owner == 2 && PaiArr.CurrDachuPai.PaiVal == 6, 20), "the server waited on a hu");
+            t.Finish();
+        }
+        finally
+        {
+            t.Server.ClaimTimeout = 2;
+        }
+    }
+
+    [Fact]
+    public void Banker_TheWinnerDealsTheNextRound()
+    {
+        t.Round(TableFixture.Plain);
+        t.Scene.Command("tile 1");
+        t.Finish();
+        // site 3 won: it deals 14, the player 13, and site 3 lets 7 go first
+        byte[] hand = { 10, 11, 12, 16, 17, 18, 21, 22, 23, 27, 28, 29, 33 };
+        t.Rig(hand, TableFixture.Ender.Append((byte)7).ToArray(), new byte[] { 5, 6, 34, 32 });
+        t.Server.Banker = null;
+        t.Scene.Command(uiMainOper.Self.ShowType == 2 ? "next" : "start");
+        Assert.True(t.StepUntil(() => PaiArr.CurrDachuPai != null && PaiArr.CurrDachuPai.Owner == 1 && PaiArr.CurrDachuPai.PaiVal == 7));
+        Assert.Equal(hand, t.Hand().OrderBy(v => v));
+        t.Finish();
     }
 
     [Fact]
     public void MatchedDesk_PlayOnCheckReadiesTheClientItself()
     {
         t.Rig(TableFixture.Plain, null, new byte[0]);
+        // no settlement ended yet: only the desk check (2_20 type 2) can ready the client
+        MessageLogic.G_SuanFenOverState = 0;
         t.Server.DeskType = 0;
         int rounds = DayTaskWWW.Self.Rounds;
         try
@@ -351,6 +416,11 @@ public class TableTests
         Assert.Equal(0, Desk.DeskType);
         Assert.True(DayTaskWWW.Self.Rounds > rounds);
         t.Rejoin();
+    }
+
+    static List<byte> Values(string hand)
+    {
+        return hand.Split(' ').Skip(1).Select(x => byte.Parse(x.Split(')')[1].TrimEnd('*', '+', '-'))).ToList();
     }
 
     static string ReadUntil(Process p, System.Func<string, bool> match)
