@@ -1,15 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// 摄像机动画: cuts are instant; the getters tell what the camera shows.
+/// 摄像机动画: cuts are instant.
 /// </summary>
 public class CameraAni : MonoBehaviour
 {
     // 3D 摄像机开着
     public bool Is3D { get; private set; }
-    // 正在看的牌, null = 桌面
-    public Transform LookAt { get; private set; }
-    public PaiOper LastShake { get; private set; }
 
     public void Begin() { LaiziEnd(0); }
 
@@ -21,14 +18,12 @@ public class CameraAni : MonoBehaviour
 
     public void LaiziBegin(Transform target, float time)
     {
-        LookAt = target;
         Majiang pai = target.GetComponent<Majiang>();
         Debug.Log("镜头 看向 " + (pai != null ? pai.PaiVal.ToString() : target.name));
     }
 
     public void LaiziEnd(float time)
     {
-        LookAt = null;
         Debug.Log("镜头 回到桌面");
     }
 
@@ -36,7 +31,6 @@ public class CameraAni : MonoBehaviour
 
     public void Shake(PaiOper oper)
     {
-        LastShake = oper;
         Debug.Log("镜头 震动 " + SoundHelper.OperName(oper));
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -9,7 +8,6 @@ public class DayTaskWWW : MonoBehaviour
     private static DayTaskWWW self = null;
     public static DayTaskWWW Self { get { return self; } }
 
-    public DateTime Day { get; private set; }
     public int Rounds { get; private set; }
     public int Pengs { get; private set; }
     public int Gangs { get; private set; }
@@ -18,13 +16,11 @@ public class DayTaskWWW : MonoBehaviour
     void Awake()
     {
         if (self == null) self = this;
-        Day = DateTime.Today;
     }
 
     //开始一局
     public void Begin()
     {
-        checkDay();
         Rounds++;
         log();
     }
@@ -33,7 +29,6 @@ public class DayTaskWWW : MonoBehaviour
     public void Oper(byte playerIndex, PaiOper oper, byte pai)
     {
         if (playerIndex != 0) return;
-        checkDay();
         if (oper == PaiOper.OPER_PENG)
             Pengs++;
         else if (oper == PaiOper.OPER_MGANG || oper == PaiOper.OPER_BGANG || oper == PaiOper.OPER_AGANG)
@@ -47,17 +42,8 @@ public class DayTaskWWW : MonoBehaviour
     public void Suanfen(SuanfenRet sf)
     {
         if (sf.isHuangzhuang || sf.WinnerIndex != 0) return;
-        checkDay();
         Wins++;
         log();
-    }
-
-    // 换了一天: 重新计数
-    private void checkDay()
-    {
-        if (DateTime.Today == Day) return;
-        Day = DateTime.Today;
-        Rounds = Pengs = Gangs = Wins = 0;
     }
 
     private void log()

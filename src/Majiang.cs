@@ -13,17 +13,14 @@ public class Majiang : MonoBehaviour
     private bool to3D;
     private Vector3 localPos;
 
-    // 换了牌值就去掉赖子/皮子标记, 要再 SetLaizi
+    // 换了牌值就去掉赖子标记, 要再 SetLaizi
     public byte PaiVal
     {
         get { return paiVal; }
         set
         {
             if (value != paiVal)
-            {
                 IsLaizi = false;
-                IsPizi = false;
-            }
             paiVal = value;
         }
     }
@@ -83,7 +80,6 @@ public class Majiang : MonoBehaviour
     public bool EventsEnable { get; set; }
 
     public bool IsLaizi { get; private set; }
-    public bool IsPizi { get; private set; }
 
     // 只能通过 PaiArr.ChangeColor 改
     public MjColor Color { get; internal set; }
@@ -135,7 +131,6 @@ public class Majiang : MonoBehaviour
     public void SetLaizi(List<byte> laizi, List<byte> gang)
     {
         IsLaizi = laizi != null && laizi.Contains(paiVal);
-        IsPizi = gang != null && gang.Contains(paiVal);
     }
 
     // 鼠标事件由宿主用 SendMessage 调; 隐藏的牌收不到鼠标

@@ -8,14 +8,9 @@ public class UIManage : MonoBehaviour
     private static UIManage self = null;
     public static UIManage Self { get { return self; } }
 
-    // 全局提示, 空 = 没有
-    public string TipsText { get; private set; }
-    private float tipsLeft = 0;
-
     void Awake()
     {
         if (self == null) self = this;
-        TipsText = string.Empty;
     }
 
     //场景里这个类型的窗口 (窗口不会隐藏 GameObject)
@@ -27,8 +22,6 @@ public class UIManage : MonoBehaviour
 
     public void ShowAllSuccesTips(string text, int time)
     {
-        TipsText = text;
-        tipsLeft = time;
         Debug.Log("提示: " + text);
     }
 
@@ -37,12 +30,5 @@ public class UIManage : MonoBehaviour
     {
         GameRun.Self.Hide();
         Debug.Log("离开牌桌, 回到大厅");
-    }
-
-    void Update()
-    {
-        if (tipsLeft <= 0) return;
-        tipsLeft -= Time.deltaTime;
-        if (tipsLeft <= 0) TipsText = string.Empty;
     }
 }

@@ -8,8 +8,6 @@ public class uiGameBegin : MonoBehaviour
     private static uiGameBegin self = null;
     public static uiGameBegin Self { get { return self; } }
 
-    public bool IsShow { get; private set; }
-
     void Awake()
     {
         if (self == null) self = this;
@@ -17,12 +15,10 @@ public class uiGameBegin : MonoBehaviour
 
     public void Show()
     {
-        IsShow = true;
         Debug.Log("牌局开始");
     }
 
     public void Hide()
     {
-        IsShow = false;
     }
 }

@@ -15,9 +15,6 @@ public class uiGameOper : MonoBehaviour
     public List<PlayerOper> Opers { get; private set; }
     // 是不是别人打出的牌
     public bool IsDachu { get; private set; }
-    public bool TingBtn { get; private set; }
-    // 听牌提示, 空 = 隐藏
-    public string TingText { get; private set; }
     private int ver = 0;
 
     void Awake()
@@ -73,8 +70,7 @@ public class uiGameOper : MonoBehaviour
             List<string> tips = new List<string>();
             foreach (KeyValuePair<byte, List<byte>> kv in op.tingPaiDic)
                 tips.Add("打" + kv.Key + "胡" + string.Join("/", kv.Value));
-            TingText = "听牌: 请选择要打出的牌 " + string.Join(", ", tips);
-            Debug.Log(TingText);
+            Debug.Log("听牌: 请选择要打出的牌 " + string.Join(", ", tips));
         }
         else
         {
@@ -105,11 +101,9 @@ public class uiGameOper : MonoBehaviour
 
     public void HideShowTing()
     {
-        TingText = string.Empty;
     }
 
     public void ShowTingBtn(bool val)
     {
-        TingBtn = val;
     }
 }

@@ -22,11 +22,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator *(float d, Vector3 a) { return a * d; }
-
-        public override string ToString()
-        {
-            return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z);
-        }
     }
 
     public struct Quaternion
@@ -167,12 +162,8 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        /// <summary>The clip last played.</summary>
-        public string clip;
-
         public void Play(string animation)
         {
-            clip = animation;
         }
     }
 }
