@@ -60,10 +60,8 @@ public class BuhuaPai : PaiArr
     public void ReConncet(List<byte>[] pai)
     {
         Init();
-        for (byte j = 0; j < cnPlayerNum && j < pai.Length; j++)
+        for (byte j = 0; j < cnPlayerNum; j++)
         {
-            if (pai[j] == null)
-                continue;
             foreach (byte val in pai[j])
                 Add(j, val);
         }

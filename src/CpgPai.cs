@@ -81,8 +81,6 @@ public class CpgPai : PaiArr
             return false;
         }
         // 吃/碰/明杠/暗杠
-        if (oper < PaiOper.OPER_CHI_L || oper > PaiOper.OPER_AGANG || opers.Count >= cnMeldNum)
-            return false;
         int meld = opers.Count;
         opers.Add(oper);
         meldPai[seat].Add(pai);
@@ -109,9 +107,7 @@ public class CpgPai : PaiArr
         int count = 0;
         for (byte j = 0; j < cnPlayerNum; j++)
         {
-            if (pai[j] == null || oper[j] == null)
-                continue;
-            for (int i = 0; i < pai[j].Count && i < oper[j].Count; i++)
+            for (int i = 0; i < pai[j].Count; i++)
             {
                 if (AddOper(j, oper[j][i], pai[j][i]))
                     count++;

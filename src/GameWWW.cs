@@ -12,7 +12,7 @@ public delegate void GetTextureCallback(int ret, Texture2D tex, object arg);
 /// </summary>
 public class GameWWW : MonoBehaviour
 {
-    private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+    private static readonly HttpClient http = new HttpClient();
     // 下载线程做完的事, 在 Update 里 (主线程) 执行
     private static readonly ConcurrentQueue<Action> done = new ConcurrentQueue<Action>();
 

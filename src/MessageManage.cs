@@ -14,7 +14,6 @@ public class MessageManage : MonoBehaviour
     private static TcpClient client;
     private static NetworkStream stream;
     private static readonly Queue<MessageDate> recvQueue = new Queue<MessageDate>();
-    private static readonly object sendLock = new object();
 
     public static void Connect(string ip, int port)
     {
@@ -50,10 +49,7 @@ public class MessageManage : MonoBehaviour
         body.CopyTo(frame, 4);
         try
         {
-            lock (sendLock)
-            {
-                stream.Write(frame, 0, frame.Length);
-            }
+            stream.Write(frame, 0, frame.Length);
         }
         catch (Exception e)
         {
