@@ -6,9 +6,12 @@ using UnityEngine;
 public class CameraAni : MonoBehaviour
 {
     // 3D 摄像机开着
-    public bool Is3D { get; private set; }
+    public bool Is3D;
 
-    public void Begin() { LaiziEnd(0); }
+    public void Begin()
+    {
+        LaiziEnd(0);
+    }
 
     public void Open_Acc_Camera(bool val)
     {
@@ -27,7 +30,10 @@ public class CameraAni : MonoBehaviour
         Debug.Log("镜头 回到桌面");
     }
 
-    public void LaiziEnd2(float time) { LaiziEnd(time); }
+    public void LaiziEnd2(float time)
+    {
+        LaiziEnd(time);
+    }
 
     public void Shake(PaiOper oper)
     {

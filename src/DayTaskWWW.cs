@@ -6,12 +6,15 @@ using UnityEngine;
 public class DayTaskWWW : MonoBehaviour
 {
     private static DayTaskWWW self = null;
-    public static DayTaskWWW Self { get { return self; } }
+    public static DayTaskWWW Self
+    {
+        get { return self; }
+    }
 
-    public int Rounds { get; private set; }
-    public int Pengs { get; private set; }
-    public int Gangs { get; private set; }
-    public int Wins { get; private set; }
+    public int Rounds;
+    public int Pengs;
+    public int Gangs;
+    public int Wins;
 
     void Awake()
     {

@@ -27,7 +27,10 @@ public class GameWWW : MonoBehaviour
                 return tex;
             }
         }
-        Task.Run(() => download(localPath, url, arg, callback));
+        Task.Run(delegate()
+        {
+            return download(localPath, url, arg, callback);
+        });
         return null;
     }
 
@@ -43,10 +46,13 @@ public class GameWWW : MonoBehaviour
         }
         catch (Exception e)
         {
-            done.Enqueue(() => fail(1, url, e.Message, arg, callback));
+            done.Enqueue(delegate()
+            {
+                fail(1, url, e.Message, arg, callback);
+            });
             return;
         }
-        done.Enqueue(() =>
+        done.Enqueue(delegate()
         {
             Texture2D tex = new Texture2D(2, 2);
             if (!tex.LoadImage(data))

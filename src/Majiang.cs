@@ -38,7 +38,7 @@ public class Majiang : MonoBehaviour
         }
     }
 
-    public byte Owner { get; set; }
+    public byte Owner;
 
     // 隐藏即收起: 再用时是正面朝上的新牌
     public bool Visible
@@ -53,7 +53,7 @@ public class Majiang : MonoBehaviour
     }
 
     // 扣着(背面朝上)
-    public bool TurnRound { get; set; }
+    public bool TurnRound;
 
     // 显示方式: 设为 true 时同时显示这张牌
     public bool To2D
@@ -76,13 +76,13 @@ public class Majiang : MonoBehaviour
             Visible = true;
     }
 
-    public bool ISelected { get; set; }
-    public bool EventsEnable { get; set; }
+    public bool ISelected;
+    public bool EventsEnable;
 
-    public bool IsLaizi { get; private set; }
+    public bool IsLaizi;
 
     // 只能通过 PaiArr.ChangeColor 改
-    public MjColor Color { get; internal set; }
+    public MjColor Color;
 
     // 本位: 设置时牌也放到这里
     public Vector3 LocalPos
@@ -95,14 +95,26 @@ public class Majiang : MonoBehaviour
         }
     }
 
-    public void SetLocalPos(Vector3 pos) { LocalPos = pos; }
+    public void SetLocalPos(Vector3 pos)
+    {
+        LocalPos = pos;
+    }
 
-    public void SetParent(Transform parent) { transform.parent = parent; }
+    public void SetParent(Transform parent)
+    {
+        transform.parent = parent;
+    }
 
-    public void MoveTo(Vector3 pos) { transform.localPosition = pos; }
+    public void MoveTo(Vector3 pos)
+    {
+        transform.localPosition = pos;
+    }
 
     // 移动都是瞬间完成的, time 不用
-    public void MoveTo(Vector3 pos, float time) { transform.localPosition = pos; }
+    public void MoveTo(Vector3 pos, float time)
+    {
+        transform.localPosition = pos;
+    }
 
     public void MoveTo(Vector3 pos, Vector3 scale, float time)
     {
@@ -117,9 +129,15 @@ public class Majiang : MonoBehaviour
         transform.rotation = to.rotation;
     }
 
-    public void MoveBack(Vector3 pos, float time) { transform.localPosition = pos; }
+    public void MoveBack(Vector3 pos, float time)
+    {
+        transform.localPosition = pos;
+    }
 
-    public void PlayAni(MjAni ani) { PlayAni(ani, true); }
+    public void PlayAni(MjAni ani)
+    {
+        PlayAni(ani, true);
+    }
 
     public void PlayAni(MjAni ani, bool play)
     {
@@ -134,11 +152,20 @@ public class Majiang : MonoBehaviour
     }
 
     // 鼠标事件由宿主用 SendMessage 调; 隐藏的牌收不到鼠标
-    void OnMouseUpAsButton() { Raise(0); }
+    void OnMouseUpAsButton()
+    {
+        Raise(0);
+    }
 
-    void OnMouseEnter() { Raise(1); }
+    void OnMouseEnter()
+    {
+        Raise(1);
+    }
 
-    void OnMouseExit() { Raise(2); }
+    void OnMouseExit()
+    {
+        Raise(2);
+    }
 
     void Raise(int way)
     {

@@ -46,12 +46,18 @@ public class PaiArr : MonoBehaviour
     /// <summary>
     /// Back to normal, except unclick tiles: a hover-out must not undo the ting dim.
     /// </summary>
-    public static void ReColor() { Restore(false); }
+    public static void ReColor()
+    {
+        Restore(false);
+    }
 
     /// <summary>
     /// The unclick tiles back to normal.
     /// </summary>
-    public static void UnLockColor() { Restore(true); }
+    public static void UnLockColor()
+    {
+        Restore(true);
+    }
 
     // 显示着的牌的值
     protected static List<byte> PaiVals(List<Majiang> pais)

@@ -6,9 +6,15 @@ using UnityEngine;
 public class ResHelper : MonoBehaviour
 {
     private static ResHelper self = null;
-    public static ResHelper Self { get { return self; } }
+    public static ResHelper Self
+    {
+        get { return self; }
+    }
 
-    void Awake() { if (self == null) self = this; }
+    void Awake()
+    {
+        if (self == null) self = this;
+    }
 
     public GameObject GetEffect(EffectNameIndex idx)
     {

@@ -10,7 +10,12 @@ public static class Room
 
     public static RoomType GetRoomTypeByRoomIndex(int roomIndex)
     {
-        return RoomList.Find(r => r.roomIndex == roomIndex);
+        foreach (RoomType room in RoomList)
+        {
+            if (room.roomIndex == roomIndex)
+                return room;
+        }
+        return null;
     }
 
     //checkCoin 时还要求金币不低于房间下限

@@ -6,7 +6,10 @@ using UnityEngine;
 public class SoundHelper : MonoBehaviour
 {
     private static SoundHelper self = null;
-    public static SoundHelper Self { get { return self; } }
+    public static SoundHelper Self
+    {
+        get { return self; }
+    }
 
     // 按 PaiOper 的值
     private static readonly string[] operName =
@@ -15,15 +18,21 @@ public class SoundHelper : MonoBehaviour
         "赖子杠", "补花", "听牌", "加倍", "胡", "诈胡", "海底捞", "摸牌", "过",
     };
 
-    void Awake() { if (self == null) self = this; }
+    void Awake()
+    {
+        if (self == null) self = this;
+    }
 
-    internal static string OperName(PaiOper oper)
+    public static string OperName(PaiOper oper)
     {
         int i = (int)oper;
         return i >= 0 && i < operName.Length ? operName[i] : oper.ToString();
     }
 
-    public void PlaySound(string name) { Debug.Log("声音 " + name); }
+    public void PlaySound(string name)
+    {
+        Debug.Log("声音 " + name);
+    }
 
     public void PlayOper(byte playerIndex, PaiOper oper, byte pai)
     {

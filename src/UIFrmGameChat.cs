@@ -6,9 +6,12 @@ using UnityEngine;
 public class UIFrmGameChat : UIFrmBase
 {
     private static UIFrmGameChat self = null;
-    public static UIFrmGameChat Self { get { return self; } }
+    public static UIFrmGameChat Self
+    {
+        get { return self; }
+    }
 
-    public bool IsMuted { get; private set; }
+    public bool IsMuted;
 
     void Awake()
     {

@@ -8,7 +8,7 @@ public class UIFrmGirlTips : UIFrmBase
 {
     public event Action eventFrmHide;
 
-    public string Text { get; private set; }
+    public string Text;
 
     public void Show(int type, string text, int btn)
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class UIFrmPayOne : UIFrmBase
 {
-    public string Text { get; private set; }
+    public string Text;
 
     public void Show(Player player, int type, RoomType room)
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class UIFrmTips : UIFrmBase
 {
-    public string Text { get; private set; }
+    public string Text;
 
     public void Show(string text)
     {

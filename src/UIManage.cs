@@ -6,7 +6,10 @@ using UnityEngine;
 public class UIManage : MonoBehaviour
 {
     private static UIManage self = null;
-    public static UIManage Self { get { return self; } }
+    public static UIManage Self
+    {
+        get { return self; }
+    }
 
     void Awake()
     {

@@ -6,9 +6,12 @@ using UnityEngine;
 public class uiBtnFunction : MonoBehaviour
 {
     private static uiBtnFunction self = null;
-    public static uiBtnFunction Self { get { return self; } }
+    public static uiBtnFunction Self
+    {
+        get { return self; }
+    }
 
-    public bool IsShow { get; private set; }
+    public bool IsShow;
 
     void Awake()
     {

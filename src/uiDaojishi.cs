@@ -6,12 +6,15 @@ using UnityEngine;
 public class uiDaojishi : MonoBehaviour
 {
     private static uiDaojishi self = null;
-    public static uiDaojishi Self { get { return self; } }
+    public static uiDaojishi Self
+    {
+        get { return self; }
+    }
 
     // 听牌后自动出牌: 倒计时很短
-    public bool IsAutoState { get; set; }
+    public bool IsAutoState;
     // 剩余秒数, 0 = 隐藏
-    public float TimeLeft { get; private set; }
+    public float TimeLeft;
     private const float autoTime = 1f;
 
     void Awake()

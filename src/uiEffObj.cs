@@ -6,10 +6,13 @@ using UnityEngine;
 public class uiEffObj : MonoBehaviour
 {
     private static uiEffObj self = null;
-    public static uiEffObj Self { get { return self; } }
+    public static uiEffObj Self
+    {
+        get { return self; }
+    }
 
     // 最后一次的效果, 空 = 没有
-    public string LastEff { get; private set; }
+    public string LastEff;
 
     void Awake()
     {

@@ -6,7 +6,10 @@ using UnityEngine;
 public class uiGameBegin : MonoBehaviour
 {
     private static uiGameBegin self = null;
-    public static uiGameBegin Self { get { return self; } }
+    public static uiGameBegin Self
+    {
+        get { return self; }
+    }
 
     void Awake()
     {

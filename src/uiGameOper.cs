@@ -8,13 +8,16 @@ using UnityEngine;
 public class uiGameOper : MonoBehaviour
 {
     private static uiGameOper self = null;
-    public static uiGameOper Self { get { return self; } }
+    public static uiGameOper Self
+    {
+        get { return self; }
+    }
 
     public bool pengClick = false;
     // 显示中的操作, 空 = 隐藏
-    public List<PlayerOper> Opers { get; private set; }
+    public List<PlayerOper> Opers;
     // 是不是别人打出的牌
-    public bool IsDachu { get; private set; }
+    public bool IsDachu;
     private int ver = 0;
 
     void Awake()
@@ -58,7 +61,11 @@ public class uiGameOper : MonoBehaviour
     //点击第 index 个操作 (从 0 开始)
     public void OperClick(int index)
     {
-        if (index < 0 || index >= Opers.Count) { Debug.Log("没有这个操作"); return; }
+        if (index < 0 || index >= Opers.Count)
+        {
+            Debug.Log("没有这个操作");
+            return;
+        }
         PlayerOper op = Opers[index];
         Hide();
         if (op.Oper == PaiOper.OPER_TING)
@@ -81,8 +88,17 @@ public class uiGameOper : MonoBehaviour
     //点击过
     public void PassClick()
     {
-        if (Opers.Count == 0) { Debug.Log("没有可以过的操作"); return; }
-        bool peng = Opers.Exists(o => o.Oper == PaiOper.OPER_PENG);
+        if (Opers.Count == 0)
+        {
+            Debug.Log("没有可以过的操作");
+            return;
+        }
+        bool peng = false;
+        foreach (PlayerOper op in Opers)
+        {
+            if (op.Oper == PaiOper.OPER_PENG)
+                peng = true;
+        }
         bool dachu = IsDachu;
         Hide();
         PaiArr.ReColor();

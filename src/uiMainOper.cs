@@ -6,10 +6,13 @@ using UnityEngine;
 public class uiMainOper : MonoBehaviour
 {
     private static uiMainOper self = null;
-    public static uiMainOper Self { get { return self; } }
+    public static uiMainOper Self
+    {
+        get { return self; }
+    }
 
     // 0 隐藏, 1 开始按钮, 2 下一局按钮
-    public int ShowType { get; private set; }
+    public int ShowType;
 
     void Awake()
     {
@@ -36,7 +39,11 @@ public class uiMainOper : MonoBehaviour
     //点击开始
     public void StartClick()
     {
-        if (ShowType != 1) { Debug.Log("开始按钮没有显示"); return; }
+        if (ShowType != 1)
+        {
+            Debug.Log("开始按钮没有显示");
+            return;
+        }
         Hide();
         GameRun.Self.G_Init(true);
         GameMsg.Self.SendMsg_4_1(true);
@@ -45,7 +52,11 @@ public class uiMainOper : MonoBehaviour
     //点击下一局
     public void NextClick()
     {
-        if (ShowType != 2) { Debug.Log("下一局按钮没有显示"); return; }
+        if (ShowType != 2)
+        {
+            Debug.Log("下一局按钮没有显示");
+            return;
+        }
         Hide();
         GameMsg.Self.SendMsg_4_100();
     }

@@ -7,12 +7,15 @@ using UnityEngine;
 public class uiSuanfen : MonoBehaviour
 {
     private static uiSuanfen self = null;
-    public static uiSuanfen Self { get { return self; } }
+    public static uiSuanfen Self
+    {
+        get { return self; }
+    }
 
     // 胡牌界面的文字, 空 = 隐藏
-    public string HupaiText { get; private set; }
+    public string HupaiText;
     // 结算界面每行的文字, 空 = 隐藏
-    public List<string> SuanfenLines { get; private set; }
+    public List<string> SuanfenLines;
 
     void Awake()
     {
@@ -61,7 +64,11 @@ public class uiSuanfen : MonoBehaviour
     //点击继续
     public void ContinueClick()
     {
-        if (SuanfenLines.Count == 0) { Debug.Log("结算界面没有显示"); return; }
+        if (SuanfenLines.Count == 0)
+        {
+            Debug.Log("结算界面没有显示");
+            return;
+        }
         HupaiText = string.Empty;
         SuanfenLines = new List<string>();
         GameRun.Self.G_SuanFenOver();

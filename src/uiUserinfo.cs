@@ -6,11 +6,14 @@ using UnityEngine;
 public class uiUserinfo : MonoBehaviour
 {
     private static uiUserinfo self = null;
-    public static uiUserinfo Self { get { return self; } }
+    public static uiUserinfo Self
+    {
+        get { return self; }
+    }
 
     // 按本地序号 0..3, 隐藏的座位为空
-    public string[] SeatText { get; private set; }
-    public int[] Bei { get; private set; }
+    public string[] SeatText;
+    public int[] Bei;
 
     void Awake()
     {
