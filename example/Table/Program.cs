@@ -29,7 +29,7 @@ public static class Program
         Console.WriteLine(TableScene.Help);
 
         Queue<string> lines = new Queue<string>();
-        Thread input = new Thread(() =>
+        Thread input = new Thread(delegate()
         {
             string line;
             while ((line = Console.ReadLine()) != null)
