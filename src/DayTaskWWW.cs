@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 每日任务: 今天的对局, 碰, 杠, 胡的次数
+/// 每日任务: 对局, 碰, 杠, 胡的次数
 /// </summary>
 public class DayTaskWWW : MonoBehaviour
 {
