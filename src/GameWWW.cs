@@ -12,7 +12,7 @@ public delegate void GetTextureCallback(int ret, Texture2D tex, object arg);
 /// </summary>
 public class GameWWW : MonoBehaviour
 {
-    private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+    private static readonly HttpClient http = new HttpClient();
     // 下载线程做完的事, 在 Update 里 (主线程) 执行
     private static readonly ConcurrentQueue<Action> done = new ConcurrentQueue<Action>();
 
@@ -27,7 +27,10 @@ public class GameWWW : MonoBehaviour
                 return tex;
             }
         }
-        Task.Run(() => download(localPath, url, arg, callback));
+        Task.Run(delegate()
+        {
+            return download(localPath, url, arg, callback);
+        });
         return null;
     }
 
@@ -43,10 +46,13 @@ public class GameWWW : MonoBehaviour
         }
         catch (Exception e)
         {
-            done.Enqueue(() => fail(1, url, e.Message, arg, callback));
+            done.Enqueue(delegate()
+            {
+                fail(1, url, e.Message, arg, callback);
+            });
             return;
         }
-        done.Enqueue(() =>
+        done.Enqueue(delegate()
         {
             Texture2D tex = new Texture2D(2, 2);
             if (!tex.LoadImage(data))

@@ -6,9 +6,10 @@ using UnityEngine;
 public class uiGameBegin : MonoBehaviour
 {
     private static uiGameBegin self = null;
-    public static uiGameBegin Self { get { return self; } }
-
-    public bool IsShow { get; private set; }
+    public static uiGameBegin Self
+    {
+        get { return self; }
+    }
 
     void Awake()
     {
@@ -17,12 +18,10 @@ public class uiGameBegin : MonoBehaviour
 
     public void Show()
     {
-        IsShow = true;
         Debug.Log("牌局开始");
     }
 
     public void Hide()
     {
-        IsShow = false;
     }
 }
