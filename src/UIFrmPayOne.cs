@@ -17,6 +17,8 @@ public class UIFrmPayOne : UIFrmBase
     //点击关闭
     public void Hide()
     {
+        if (IsShow)
+            Debug.Log("充值提示 已关闭");
         IsShow = false;
         Text = null;
     }
