@@ -11,25 +11,20 @@ public class uiBtnFunction : MonoBehaviour
         get { return self; }
     }
 
-    public bool IsShow;
-
     void Awake()
     {
         if (self == null) self = this;
-        IsShow = true;
     }
 
     //结算时恢复初始状态
     public void Init()
     {
-        IsShow = true;
         Debug.Log("功能按钮复位");
     }
 
     //断线重连后重新显示
     public void ReShow()
     {
-        IsShow = true;
         Debug.Log("功能按钮显示");
     }
 }
