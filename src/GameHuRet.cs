@@ -121,13 +121,14 @@ public class GameHuRet
     private const long HFO_QYS       = 0x00000001;
 
     /// <summary>
-    /// Call on a fresh object or one already shown: list fields are cleared, but zongfanshu, huway,
-    /// daigen and HuPaiTyp keep old values when no flag matches.
+    /// Call on a fresh object or one already shown: list fields and zongfanshu are cleared, but
+    /// huway, daigen and HuPaiTyp keep old values when no flag matches.
     /// </summary>
     public void Init(long hutype0, long hutype1, long hutype2)
     {
         huname.Clear();
         hufanshu.Clear();
+        zongfanshu = 0;
 
         jiafanshu.Clear();
         chengfanshu.Clear();
@@ -241,10 +242,10 @@ public class GameHuRet
         {
 
         }
-        else if (isDaiHu)
+        else if (isDaiHu && !isQiDui)
         {
-            // Seven pairs is excluded here, but since isQiDui and isDaiHu come from different
-            // words both can be set.
+            // isQiDui and isDaiHu come from different words, so both can be set; seven pairs
+            // with terminals is named in the isQiDui branch.
             if (!isQiDui)
             {
                 HuPaiTyp = 0;
@@ -293,7 +294,6 @@ public class GameHuRet
                 }
                 else
                 {
-                     // Unreachable: isDaiHu is already handled before the isQiDui branch.
                      if (isDaiHu)
                     {
                         HuPaiTyp = 0;
@@ -354,8 +354,7 @@ public class GameHuRet
             }
         }
 
-        // Example: jiafanshu {4} with chengfanshu {4} gives (0 + 4) * 4 = 16, provided zongfanshu
-        // started at 0.
+        // Example: jiafanshu {4} with chengfanshu {4} gives (0 + 4) * 4 = 16.
         foreach (int fan in jiafanshu)
         {
             zongfanshu += fan;

@@ -14,12 +14,19 @@ public class GameMsg : MonoBehaviour {
 		
 	void Awake () 
 	{
-		// The first instance to wake becomes Self. Every instance still subscribes, so each one
+		// The first live instance to wake becomes Self. Every instance still subscribes, so each one
 		// handles every message.
 		if(self == null)
 			self = this;
 				
 		MessageLogic.event_MessageArrivaled += DealGameMsg;
+	}
+
+	void OnDestroy()
+	{
+		MessageLogic.event_MessageArrivaled -= DealGameMsg;
+		if(self == this)
+			self = null;
 	}
 
 	private void DealGameMsg(MessageDate msg)

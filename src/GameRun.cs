@@ -43,7 +43,7 @@ public class GameRun:MonoBehaviour
     #region 初始化
     void Start()
     {
-        // Only the first instance becomes Self; later ones still subscribe to events.
+        // Only the first live instance becomes Self; later ones still subscribe to events.
         if (self == null)
         {
             self = this;
@@ -54,7 +54,7 @@ public class GameRun:MonoBehaviour
         playerDachupai = this.GetComponent<DachuPai>();
         playerCpgPai = this.GetComponent<CpgPai>();
         playerBuhuaPai = this.GetComponent<BuhuaPai>();
-        // Static event handlers are attached here and are never detached in this class.
+        // Static event handlers are attached here and detached in OnDestroy.
         playerHandsPai.eventsHandsPai += new MjClick(playerHandsPai_eventsHandsPai);
         MessageLogic.event_DecodeMsg_2_11 += new Event_DecodeMsg_2_11(MessageLogic_event_DecodeMsg_2_11);
         MessageLogic.event_Desk += new Event_Desk(MessageLogic_event_Desk);
@@ -81,6 +81,17 @@ public class GameRun:MonoBehaviour
                 ad_Material.material.mainTexture = tex;
                 ad_Material.gameObject.SetActive(true);
             }
+        }
+    }
+    void OnDestroy()
+    {
+        MessageLogic.event_DecodeMsg_2_11 -= new Event_DecodeMsg_2_11(MessageLogic_event_DecodeMsg_2_11);
+        MessageLogic.event_Desk -= new Event_Desk(MessageLogic_event_Desk);
+        MessageLogic.event_DeskPlayerChangeInfo -= new Event_Player_Change(MessageLogic_event_DeskPlayerChangeInfo);
+        MessageLogic.event_DecodeMsg_2_75 -= new Event_DecodeMsg_2_75(MessageLogic_event_DecodeMsg_2_75);
+        if (self == this)
+        {
+            self = null;
         }
     }
     void GetimgCallback(int ret, Texture2D Tex, object arg)
@@ -665,8 +676,8 @@ public class GameRun:MonoBehaviour
         currDeskData.CaifuPower = caifu;
         currDeskData.DeskDijin = dijin * caifu;
         byte[] realPalyerIndex = new byte[4];
-        // Seat ids 0 to 3 map to local indices, but isTingPai is written by raw seat id i and not
-        // by realPalyerIndex.
+        // Seat ids 0 to 3 map to local indices; isTingPai is read by i, since DealMsg_4_60 already
+        // stores it by local index.
         for (byte i = 0; i < 4; i++)
         {
             realPalyerIndex[i] = Desk.GetPlayerIndexBySiteId(i);

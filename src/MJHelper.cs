@@ -485,12 +485,11 @@ public class MJHelper
 			for (int i=1;i<CNT_STRING_MAX_MAJIANG;++i){
 				if (ArrString[i] == 4)
 				{
-					// The scratch array is not reset between tiles, so any earlier kong candidate
-					// is still taken out when later ones are tested.
 					ArrString[i]-=4;
 					ArrString[ANYTHING_MAJIANG]=1;
 					if(hu23333(ArrString))
 						CurrOper.Add(new PlayerOper(0,PaiOper.OPER_AGANG,(byte)i));
+					ArrString[i]+=4;
 				}
 			}
 		}
@@ -537,6 +536,7 @@ public class MJHelper
 					{
 						CurrOper.Add(new PlayerOper(0,PaiOper.OPER_BGANG,itm.Pai));
 					}
+					ArrString[itm.Pai]++;
 				}
 			}
 		}

@@ -181,9 +181,8 @@ public class SuanfenRet
                     break;
             }
         }
-        // The same hutype0 word is both a code and a flag source; code 8 or any value with bit 8
-        // marks robbing a kong.
-        if ((hutype0 & QIANGGANG) > 0)
+        // hutype1 carries the win-way bits; bit 8 marks robbing a kong.
+        if ((hutype1 & QIANGGANG) > 0)
         {
             isQiangg = true;
         }

@@ -308,6 +308,10 @@ public class TableTests
         ret.Init(0x80, 0x40000001, 0);
         Assert.Equal("清七对 自摸", ret.GetHuName());
         Assert.Equal(16, ret.zongfanshu);
+        // seven pairs with terminals on a discard, on the same object: the total starts again
+        ret.Init(0x80, 0x20800000, 0);
+        Assert.Equal("幺九七对", ret.GetHuName());
+        Assert.Equal(128, ret.zongfanshu);
         SuanfenRet sf = new SuanfenRet();
         sf.SetHutype(6, 0, 0);
         Assert.Equal(GameString.cnString.Hu_QingQiDui, sf.HuName);
