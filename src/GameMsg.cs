@@ -71,11 +71,11 @@ public class GameMsg : MonoBehaviour {
 		MessageDate md = new MessageDate();
 		MessageManage.InitMessageHead(md, 4, 1);
 		// Readiness goes on the wire as 20 for ready and 10 for not ready.
-		byte retType = 10;
+		byte state = 10;
 		if(isReady)
-			retType = 20;
+			state = 20;
 
-		md.WriteDate(retType);
+		md.WriteDate(state);
 		MessageManage.SendMessage(md);
 	}
 
@@ -143,9 +143,9 @@ public class GameMsg : MonoBehaviour {
 	private void DealMsg_4_1(MessageDate msg)
 	{
 		byte siteId = msg.ReadByte();
-		byte retType = msg.ReadByte();
+		byte state = msg.ReadByte();
 		byte index = Desk.GetPlayerIndexBySiteId(siteId);
-		GameRun.Self.G_PlayerReady(index,retType);
+		GameRun.Self.G_PlayerReady(index,state);
 	}
 	private void DealMsg_4_10(MessageDate msg)
 	{
@@ -161,10 +161,10 @@ public class GameMsg : MonoBehaviour {
 		// One byte between the dice and the tile count is read and thrown away. Every byte must be
 		// consumed in order, or every later field is misread.
 		msg.ReadByte();
-		byte totleSize = msg.ReadByte();
+		byte totalSize = msg.ReadByte();
 
 		List<byte> pais = new List<byte>();
-		for(int i=0;i<totleSize;++i)
+		for(int i=0;i<totalSize;++i)
 		{
 			pais.Add(msg.ReadByte());
 		}
@@ -182,10 +182,10 @@ public class GameMsg : MonoBehaviour {
 			{
 				// Shuffles the dealt tiles on the client only, by 100 random swaps of two
 				// positions; a swap may pick the same slot twice. Range(1, 100) returns 1 to 99,
-				// taken modulo totleSize. If totleSize is zero, the modulo throws
+				// taken modulo totalSize. If totalSize is zero, the modulo throws
 				// DivideByZeroException.
-				int r1 = UnityEngine.Random.Range(1, 100) % totleSize;
-				int r2 = UnityEngine.Random.Range(1, 100) % totleSize;
+				int r1 = UnityEngine.Random.Range(1, 100) % totalSize;
+				int r2 = UnityEngine.Random.Range(1, 100) % totalSize;
 				tmpPai = pais[r1];
 				pais[r1] = pais[r2];
 				pais[r2] = tmpPai;
@@ -196,8 +196,8 @@ public class GameMsg : MonoBehaviour {
 	}
 	private void DealMsg_4_11(MessageDate msg)
 	{
-		byte tmpiteID = msg.ReadByte();
-		byte siteId = msg.ReadByte();
+		msg.ReadByte();
+		byte pizi = msg.ReadByte();
 
 		byte laiTypeCount = msg.ReadByte();
 		List<byte> laizis = new List<byte>();
@@ -207,26 +207,26 @@ public class GameMsg : MonoBehaviour {
 		}
 
 		byte count = msg.ReadByte();
-		List<byte> pais = new List<byte>();
+		List<byte> gangs = new List<byte>();
 		byte tmpPai;
 		for(byte i = 0; i < count; ++i)
 		{
 			tmpPai = msg.ReadByte();
 			if(!laizis.Contains(tmpPai))
-				pais.Add(tmpPai);
+				gangs.Add(tmpPai);
 		}
 
-		GameRun.Self.G_Fanlaizi(siteId,laizis,pais);
+		GameRun.Self.G_Fanlaizi(pizi,laizis,gangs);
 	}
 	//设置胡的类型，胡的分数。。。//
 	private void DealMsg_4_12(MessageDate msg)
 	{
-		int retType = msg.ReadInt32();
-		int totalHu = msg.ReadInt32();
+		int caifu = msg.ReadInt32();
+		int dijin = msg.ReadInt32();
 
 		msg.ReadInt32();
 		msg.ReadInt32();
-		GameRun.Self.G_SetCaifu(retType,totalHu);
+		GameRun.Self.G_SetCaifu(caifu,dijin);
 	}
 	//自己或者其他玩家弃牌,放到碰牌区，显示出来//
 	private void DealMsg_4_20(MessageDate msg)
@@ -277,14 +277,14 @@ public class GameMsg : MonoBehaviour {
 			ret.fangjiandijin = msg.ReadInt32();
 			ret.caifubeilv = msg.ReadInt32();
 
-			int test1 = msg.ReadInt32();
-			byte test2 = msg.ReadByte();
-			byte test3 = msg.ReadByte();
-			byte test4 = msg.ReadByte();
+			msg.ReadInt32();
+			msg.ReadByte();
+			msg.ReadByte();
+			msg.ReadByte();
 
-			long test5 = msg.ReadInt64();
-			long test6 = msg.ReadInt64();
-			long test7 = msg.ReadInt64();
+			long hutype0 = msg.ReadInt64();
+			long hutype1 = msg.ReadInt64();
+			long hutype2 = msg.ReadInt64();
 			ret.winfan = msg.ReadInt32();
 
 			byte sizeLose = msg.ReadByte();
@@ -292,11 +292,11 @@ public class GameMsg : MonoBehaviour {
 
 			for(byte i=0;i<sizeLose;++i)
 			{
-				byte test9 = msg.ReadByte();
+				msg.ReadByte();
 
 			}
 
-			ret.Init(test5,test6,test7);
+			ret.Init(hutype0,hutype1,hutype2);
 		
 			GameRun.Self.G_Hupai(ret);
 		}
@@ -317,54 +317,54 @@ public class GameMsg : MonoBehaviour {
 			byte index = Desk.GetPlayerIndexBySiteId(siteId);
 			showPai[index] = new List<byte>();
 			byte showNum = msg.ReadByte();
-			byte type = 0, count = 0;
-			byte totleNum = 0;
+			byte pai = 0, count = 0;
+			byte totalNum = 0;
 			// The shown tiles come as (tile, count) pairs until the running total reaches showNum.
-			// A pair with count zero adds nothing, so the loop reads the next pair. totleNum is a
+			// A pair with count zero adds nothing, so the loop reads the next pair. totalNum is a
 			// byte, so a total above 255 wraps round.
-			while(totleNum < showNum)
+			while(totalNum < showNum)
 			{
-				type = msg.ReadByte();
+				pai = msg.ReadByte();
 				count = msg.ReadByte();
 				for(int k = 0; k < count; ++k)
-					showPai[index].Add(type);
+					showPai[index].Add(pai);
 
-				totleNum += count;
+				totalNum += count;
 			}
 		}
 
-		byte retType1 = msg.ReadByte();
+		byte size = msg.ReadByte();
 		List<byte> RestPai = new List<byte>();
-		for(int i = 0; i < retType1; ++i)
+		for(int i = 0; i < size; ++i)
 		{
 			RestPai.Add(msg.ReadByte());
 		}
 
 
-		byte retType2 = msg.ReadByte();
-		List<byte>[] qiPai = new List<byte>[retType2];
-		for(byte i = 0; i < retType2; ++i)
+		byte agangCount = msg.ReadByte();
+		List<byte>[] agangPai = new List<byte>[agangCount];
+		for(byte i = 0; i < agangCount; ++i)
 		{
 			byte siteId = msg.ReadByte();
 			byte index = Desk.GetPlayerIndexBySiteId(siteId);
-			qiPai[index] = new List<byte>();
+			agangPai[index] = new List<byte>();
 			byte count = msg.ReadByte();
 			for(int k = 0; k < count; ++k)
-				qiPai[index].Add(msg.ReadByte());
+				agangPai[index].Add(msg.ReadByte());
 
 		}
 
-		// retType1 is reused here for the count of a third block. Its bytes are read in seat order
+		// size is reused here for the count of a third block. Its bytes are read in seat order
 		// 0, 1, 2 and so on, and each one is stored at that seat's local index.
-		retType1 = msg.ReadByte();
-		byte[] qiPan = new byte[playerCount];
-		for(byte i = 0; i < retType1; ++i)
+		size = msg.ReadByte();
+		byte[] lastPai = new byte[playerCount];
+		for(byte i = 0; i < size; ++i)
 		{
 			byte index = Desk.GetPlayerIndexBySiteId(i);
-			qiPan[index] = msg.ReadByte();
+			lastPai[index] = msg.ReadByte();
 		}
 
-		GameRun.Self.G_SetLeftPai(showPai,qiPai,RestPai,qiPan);
+		GameRun.Self.G_SetLeftPai(showPai,agangPai,RestPai,lastPai);
 
 	}
 	//算分//
@@ -372,9 +372,9 @@ public class GameMsg : MonoBehaviour {
 	{
 		SuanfenRet result = new SuanfenRet();
 		//简单处理，4个人，服务端坐北返回的时候，定位还是4//
-		byte[] userIndes = new byte[4];
+		byte[] userIndexs = new byte[4];
 		for(byte j = 0; j < 4; ++j)
-			userIndes[j] = Desk.GetPlayerIndexBySiteId(j);
+			userIndexs[j] = Desk.GetPlayerIndexBySiteId(j);
 
 		byte resulttype = msg.ReadByte();
 		if(resulttype == 2)
@@ -394,48 +394,48 @@ public class GameMsg : MonoBehaviour {
 
 			msg.ReadByte();				//当前局号//
 			msg.ReadByte();
-			byte localhu = msg.ReadByte();
-			// -1 marks no player for baohuIndex, which becomes 4 below. huIndex and paoIndex are
-			// used as seat indices into userIndes, so a -1 in either throws
-			// IndexOutOfRangeException.
-			sbyte huIndex = (sbyte)msg.ReadSByte();
-			sbyte paoIndex = (sbyte)msg.ReadSByte();
-			sbyte baohuIndex = (sbyte)msg.ReadSByte();
 			msg.ReadByte();
-			long testCaifu1 = msg.ReadInt64();
-			long testCaifu2 = msg.ReadInt64();
-			long testCaifu3 = msg.ReadInt64();
-			result.SetHutype(testCaifu1,testCaifu2,testCaifu3);
+			// -1 marks no player for baohuIndex, which becomes 4 below. huIndex and paoIndex are
+			// used as seat indices into userIndexs, so a -1 in either throws
+			// IndexOutOfRangeException.
+			sbyte huIndex = msg.ReadSByte();
+			sbyte paoIndex = msg.ReadSByte();
+			sbyte baohuIndex = msg.ReadSByte();
+			msg.ReadByte();
+			long hutype0 = msg.ReadInt64();
+			long hutype1 = msg.ReadInt64();
+			long hutype2 = msg.ReadInt64();
+			result.SetHutype(hutype0,hutype1,hutype2);
 
 			byte retSize = msg.ReadByte();
-			int[] ma = new int[(int)retSize];
+			int[] ma = new int[retSize];
 
 			for(byte i = 0; i < retSize; ++i)
 			{
-				byte userIndex = msg.ReadByte();
-				int retType1 = msg.ReadInt32();
-				int retType2 = msg.ReadInt32();
-				int retType3 = msg.ReadInt32(); //分数,记录在这个表里
-				long normalGang = msg.ReadInt64();
+				msg.ReadByte();
+				int winFan = msg.ReadInt32();
+				int handFan = msg.ReadInt32();
+				int gangFen = msg.ReadInt32(); //分数,记录在这个表里
+				long coinChange = msg.ReadInt64();
 				// The third int is the score stored in gangfen. The first int is kept in ma and
 				// used as the first animation value.
-				result.gangfen[userIndes[i]] = retType3;
+				result.gangfen[userIndexs[i]] = gangFen;
 				msg.ReadInt64();
-				ma[i] = retType1;
+				ma[i] = winFan;
 
-				long currCoin = Desk.Players[userIndes[i]].m_Coin0;
-				long minCoin = Room.GetRoomTypeByRoomIndex(Room.currRoomInfo.roomIndex).LimitCoin[(int)Room.currRoomInfo.coinType].limitMin;
-				// The player is flagged when their coins plus the amount read as normalGang fall
+				long currCoin = Desk.Players[userIndexs[i]].m_Coin0;
+				long minCoin = Room.GetRoomTypeByRoomIndex(Room.currRoomInfo.roomIndex).LimitCoin[Room.currRoomInfo.coinType].limitMin;
+				// The player is flagged when their coins plus coinChange fall
 				// below the room's minimum coin limit. For example, 500 coins with -450 leaves 50,
 				// which is under a limit of 100, so the flag is set.
-				long myCoinAfter = currCoin + normalGang;
+				long myCoinAfter = currCoin + coinChange;
 				if(myCoinAfter < minCoin)
 				{
-					result.isdafei[userIndes[i]] = true;
+					result.isdafei[userIndexs[i]] = true;
 				}
 
 				result.Caifubeilv = GameString.cnString.Sf_djjb+":" + fangjiandijin.ToString() + GameString.cnString.Sf_bei;
-				result.userNames[userIndes[i]] = Desk.Players[userIndes[i]].Nick;
+				result.userNames[userIndexs[i]] = Desk.Players[userIndexs[i]].Nick;
 
                 if (huIndex == i)
                 {
@@ -443,54 +443,54 @@ public class GameMsg : MonoBehaviour {
                     // (zimo). Otherwise the paoIndex seat is recorded as the player who discarded
                     // the winning tile.
                     if (paoIndex != i)
-                        result.PaoIndex = userIndes[paoIndex];
+                        result.PaoIndex = userIndexs[paoIndex];
                     if (paoIndex == i)
                     {
                         result.isZimo = true;
-                        result.AddAniString(userIndes[i], GameString.cnString.Sf_zimo + GameString.cnString.Sf_hu, retType1, 1);
+                        result.AddAniString(userIndexs[i], GameString.cnString.Sf_zimo + GameString.cnString.Sf_hu, winFan, 1);
                     }
                     else
-                        result.AddAniString(userIndes[i], GameString.cnString.Sf_hu, retType1, 1);
+                        result.AddAniString(userIndexs[i], GameString.cnString.Sf_hu, winFan, 1);
 
 					// isPihu is read after SetHutype has run, so the hand-name label depends on
 					// the three fan fields read above.
 					if(result.isPihu)
                     {
-						result.AddAniString(userIndes[i], " ", retType2, 1);
+						result.AddAniString(userIndexs[i], " ", handFan, 1);
                     }
 					else
 					{
-						result.AddAniString(userIndes[i], result.HuName, retType2, 1);
+						result.AddAniString(userIndexs[i], result.HuName, handFan, 1);
 					}
 							
 					
-                    result.AddAniString(userIndes[i], GameString.cnString.Sf_gang , retType3, 1);
+                    result.AddAniString(userIndexs[i], GameString.cnString.Sf_gang , gangFen, 1);
 
 
                 }
                 else if (paoIndex == i)
                 {
-                    result.AddAniString(userIndes[i], GameString.cnString.sf_dianpao, retType1, 1);
-					result.AddAniString(userIndes[i], " ", retType2, 1);
-                    result.AddAniString(userIndes[i], " ", retType3, 1);
+                    result.AddAniString(userIndexs[i], GameString.cnString.sf_dianpao, winFan, 1);
+					result.AddAniString(userIndexs[i], " ", handFan, 1);
+                    result.AddAniString(userIndexs[i], " ", gangFen, 1);
                 }
                 else
                 {
-                    result.AddAniString(userIndes[i], " ", retType1, 1);
-                    result.AddAniString(userIndes[i], " ", retType2, 1);
-                    result.AddAniString(userIndes[i], " ", retType3, 1);
+                    result.AddAniString(userIndexs[i], " ", winFan, 1);
+                    result.AddAniString(userIndexs[i], " ", handFan, 1);
+                    result.AddAniString(userIndexs[i], " ", gangFen, 1);
                 }
-				result.defenlong[userIndes[i]] = normalGang;
+				result.defenlong[userIndexs[i]] = coinChange;
             }
             if (baohuIndex != -1)
             {
-                result.baohuIndex = userIndes[baohuIndex];
+                result.baohuIndex = userIndexs[baohuIndex];
             }
             else
             {
                 result.baohuIndex = 4;
             }
-			result.WinnerIndex = userIndes[huIndex];
+			result.WinnerIndex = userIndexs[huIndex];
 
 			GameRun.Self.G_Suanfen(result);
 		}
@@ -498,35 +498,35 @@ public class GameMsg : MonoBehaviour {
 	//客户端请求重连//
 	private void DealMsg_4_60(MessageDate msg)
 	{
-		byte bankSiteId = msg.ReadByte();
+		msg.ReadByte();
 
-		byte[] tmpDices = new byte[4];
-		byte[] dices = new byte[4];
-		byte bankerIndex;
+		byte[] siteHandNums = new byte[4];
+		byte[] handNums = new byte[4];
+		byte index;
 		byte[] siteIndexs = new byte[4];
-		byte[] siteValues = new byte[4];
+		byte[] tingFlags = new byte[4];
 		for(byte i = 0; i < 4; ++i)
 		{
 			siteIndexs[i] = Desk.GetPlayerIndexBySiteId(i);
-			// Values are read in seat order and stored at each seat's local index. Dice are
-			// remapped the same way, so dices[0] belongs to the local player.
-			siteValues[siteIndexs[i]] = msg.ReadByte();
+			// Values are read in seat order and stored at each seat's local index. Hand counts
+			// are remapped the same way, so handNums[0] belongs to the local player.
+			tingFlags[siteIndexs[i]] = msg.ReadByte();
 		}
 
-		msg.ReadDate(ref tmpDices);
+		msg.ReadDate(ref siteHandNums);
 		for(byte i=0;i<4;++i)
 		{
-			bankerIndex = Desk.GetPlayerIndexBySiteId(i);
-			dices[bankerIndex] = tmpDices[i];
+			index = Desk.GetPlayerIndexBySiteId(i);
+			handNums[index] = siteHandNums[i];
 		}
 		List<byte> myPai = new List<byte>();
 		{
-			bankerIndex = 0;
+			index = 0;
 			byte pai;
 			byte num;
-			// dices[0] is used as the local player's tile count, and tiles come as (tile, count)
-			// pairs until that count is reached. bankerIndex is reused here as the running total.
-			while(bankerIndex < dices[0])
+			// handNums[0] is the local player's tile count, and tiles come as (tile, count)
+			// pairs until that count is reached. index is reused here as the running total.
+			while(index < handNums[0])
 			{
 				pai = msg.ReadByte();
 				num = msg.ReadByte();
@@ -534,51 +534,51 @@ public class GameMsg : MonoBehaviour {
 				{
 					myPai.Add(pai);
 				}
-				bankerIndex += num;
+				index += num;
 			}
 		}
 
 		//把我的牌提取出来//
 
-		byte[] showNum = new byte[4];
-		msg.ReadDate(ref showNum);
-		byte cPai = msg.ReadByte();
+		byte[] dices = new byte[4];
+		msg.ReadDate(ref dices);
+		byte pizi = msg.ReadByte();
 
-		byte restSize = msg.ReadByte();
-		List<byte> restPais = new List<byte>();
-		for(int i = 0; i < restSize; ++i)
+		byte laiziCount = msg.ReadByte();
+		List<byte> laizis = new List<byte>();
+		for(int i = 0; i < laiziCount; ++i)
 		{
-			restPais.Add(msg.ReadByte());
+			laizis.Add(msg.ReadByte());
 		}
 
-		byte showSize = msg.ReadByte();
-		List<byte> showPais = new List<byte>();
-		for(int i = 0; i < showSize; ++i)
+		byte gangCount = msg.ReadByte();
+		List<byte> gangs = new List<byte>();
+		for(int i = 0; i < gangCount; ++i)
 		{
 			byte tmpPai = msg.ReadByte();
-			// Tiles already in the rest list are skipped, so a tile value found in both lists is
-			// shown only once.
-			if(!restPais.Contains(tmpPai))
-				showPais.Add(tmpPai);
+			// Tiles already in the laizi list are skipped, so a tile value found in both lists is
+			// kept only once.
+			if(!laizis.Contains(tmpPai))
+				gangs.Add(tmpPai);
 		}
 
 		List<byte[]> ChuPais = new List<byte[]>();
-		byte retType4 = msg.ReadByte();
-		for(int p = 0; p < retType4; ++p)
+		byte recordCount = msg.ReadByte();
+		for(int p = 0; p < recordCount; ++p)
 		{
 			byte[] pais = new byte[4];
 			msg.ReadDate(ref pais);
 			ChuPais.Add(pais);
 		}
 
-		byte lastType = msg.ReadByte();
-		byte lefPai = msg.ReadByte();
-		byte currIndex = Desk.GetPlayerIndexBySiteId(msg.ReadByte());
+		byte waitfor = msg.ReadByte();
+		byte leftNum = msg.ReadByte();
+		byte bankerIndex = Desk.GetPlayerIndexBySiteId(msg.ReadByte());
 
-		int retFang1 = msg.ReadInt32();
-		int retFang2 = msg.ReadInt32();
+		int caifu = msg.ReadInt32();
+		int dijin = msg.ReadInt32();
 
-		GameRun.Self.G_ReConnect(dices,myPai,siteValues,lefPai,currIndex,showNum,cPai,restPais,showPais,retFang1,retFang2,ChuPais,lastType);
+		GameRun.Self.G_ReConnect(handNums,myPai,tingFlags,leftNum,bankerIndex,dices,pizi,laizis,gangs,caifu,dijin,ChuPais,waitfor);
 	}
 
 
