@@ -151,7 +151,7 @@ public class GameHuRet
         {
             isQiDui = true;
         }
-        else if ((hutype0 & TIAN_HU) > 0)
+        else if ((hutype0 & HFO_WIN) > 0)
         {
             isJiang = true;
         }
@@ -179,7 +179,7 @@ public class GameHuRet
             longCount = 1;
         }
 
-        if ((hutype1 & HFO_PH) > 0)
+        if ((hutype1 & HFO_QYS) > 0)
         {
             isQys = true;
         }
@@ -246,13 +246,10 @@ public class GameHuRet
         {
             // isQiDui and isDaiHu come from different words, so both can be set; seven pairs
             // with terminals is named in the isQiDui branch.
-            if (!isQiDui)
-            {
-                HuPaiTyp = 0;
-                huname.Add(GameString.cnString.Hu_QuanDaiYao);
-                hufanshu.Add("4" + GameString.cnString.Sf_fan);
-                jiafanshu.Add(4);
-            }
+            HuPaiTyp = 0;
+            huname.Add(GameString.cnString.Hu_QuanDaiYao);
+            hufanshu.Add("4" + GameString.cnString.Sf_fan);
+            jiafanshu.Add(4);
         }
         else if (isQiDui)
         {
@@ -340,16 +337,14 @@ public class GameHuRet
             {
                 HuPaiTyp = 12;
                 huname.Add(GameString.cnString.Hu_QingYiSe);
-                string temp = "4" + GameString.cnString.Sf_fan;
-                hufanshu.Add(temp);
+                hufanshu.Add("4" + GameString.cnString.Sf_fan);
                 jiafanshu.Add(4);
             }
             else
             {
                 HuPaiTyp = 13;
                 huname.Add(GameString.cnString.Hu_PiHu);
-                string temp = "1" + GameString.cnString.Sf_fan;
-                hufanshu.Add(temp);
+                hufanshu.Add("1" + GameString.cnString.Sf_fan);
                 jiafanshu.Add(1);
             }
         }

@@ -7,7 +7,7 @@ using System;
 public class MJHelper 
 {
 	private const int CNT_STRING_MAX_MAJIANG = 46;
-	private byte tingpai;
+	private byte lastPengPai;
 	private List<byte> CurrLaizi;
 	private List<byte> CurrGangpai;
 	private const int ANYTHING_MAJIANG = 43;
@@ -41,8 +41,8 @@ public class MJHelper
 	{
 		for (int i = 0; i < CNT_STRING_MAX_MAJIANG; i++)
 		{
-			MyHandsPai[i] = (sbyte)0;
-			DeskShow[i] = (sbyte)0;
+			MyHandsPai[i] = 0;
+			DeskShow[i] = 0;
 		}
 		MyOper.Clear();
 		CurrOper.Clear();
@@ -95,7 +95,7 @@ public class MJHelper
 			// than adding a new meld, the same as Oper does.
 			if(opertype[i] != PaiOper.OPER_BGANG)
 			{
-				MyOper.Add(new PlayerOper((byte)0, opertype[i], operpai[i]));
+				MyOper.Add(new PlayerOper(0, opertype[i], operpai[i]));
 			}
 			else
 			{
@@ -145,7 +145,7 @@ public class MJHelper
 		{
 			return 0;
 		}
-		return (byte)ret;
+		return ret;
 	}
 	
 	//操作记录
@@ -275,7 +275,7 @@ public class MJHelper
 			if (playerindex == 0) 
 			{
 				if (MyHandsPai[pai] > 3) MyHandsPai[pai] = (sbyte)(MyHandsPai[pai]-4);
-				MyOper.Add(new PlayerOper((byte)playerindex, oper, pai));
+				MyOper.Add(new PlayerOper(playerindex, oper, pai));
 			}
 			DeskShow[pai]   = (sbyte)(DeskShow[pai]+4);
 			break;
@@ -425,7 +425,7 @@ public class MJHelper
 	private void checkPeng(Majiang pai)
 	{
 		byte val = pai.PaiVal;
-		if(tingpai != pai.PaiVal)
+		if(lastPengPai != pai.PaiVal)
 		{
 			uiGameOper.Self.pengClick=false;
 		}
@@ -436,7 +436,7 @@ public class MJHelper
 		{
 			CurrOper.Add(new PlayerOper(0,PaiOper.OPER_PENG,val));
 		}
-		tingpai = pai.PaiVal;
+		lastPengPai = pai.PaiVal;
 	}
 	
 	//检查是否能明杠
@@ -584,7 +584,7 @@ public class MJHelper
 		
 		// Drops some tile values before the check; the ranges used here do not match those in the
 		// byte overload below.
-		if (pai.PaiVal >= 10 && pai.PaiVal <= MAX_HAND_CARD_MAJIANG
+		if (pai.PaiVal >= 10 && pai.PaiVal <= 14
 		    ||(pai.PaiVal >= 21 && pai.PaiVal <= 25)||(pai.PaiVal>=32&&pai.PaiVal<=36)) return;
 		sbyte[] ArrString=new sbyte[CNT_STRING_MAX_MAJIANG];
 		Array.Copy (MyHandsPai,ArrString, CNT_STRING_MAX_MAJIANG);
@@ -617,20 +617,19 @@ public class MJHelper
 		}
 		sbyte[] ArrString=new sbyte[CNT_STRING_MAX_MAJIANG];
 		Array.Copy (hands,ArrString, CNT_STRING_MAX_MAJIANG);
-		bool flag = MyOper.Count == 0;
-		bool bflag = false;
+		bool canHu = false;
 		if(hu23333(ArrString))
 		{
-			bflag = true;
+			canHu = true;
 		}else{
 			if(hu7Dui(ArrString) == 1)
 			{
-				bflag = true;
+				canHu = true;
 			}
 		}
 		// A hand that matches is only a candidate: the hu option is shown at once and the server
 		// is asked to confirm it, and AskHuCallBack removes it again if the server refuses.
-		if(bflag){
+		if(canHu){
 			uiDaojishi.Self.IsAutoState = false;
 			flgAskingServerHu = true;
 			GameMsg.Self.SendMsg_4_22();
@@ -660,7 +659,7 @@ public class MJHelper
 		if(shouldRemove)
 		{
 			// Walks backwards so RemoveAt does not shift entries that have not been checked yet.
-			int lastIndex = CurrOper.Count -1;;
+			int lastIndex = CurrOper.Count -1;
 			for(int i = lastIndex;i > -1;--i)
 			{
 				if(CurrOper[i].Oper == PaiOper.OPER_HU)
@@ -761,9 +760,7 @@ public class MJHelper
 		
 		if (rightnum > 0)
 		{
-			{
-				return true;
-			}
+			return true;
 		}
 		return false;
 	}
@@ -838,7 +835,7 @@ public class MJHelper
 		sbyte[] ArrString=new sbyte[CNT_STRING_MAX_MAJIANG];
 		Array.Copy (cntString,ArrString, CNT_STRING_MAX_MAJIANG);
 		//缺一门
-		if(GetHuaseNum(cntString)[queHuase] > (byte)0)return 0;
+		if(GetHuaseNum(cntString)[queHuase] > 0)return 0;
 		//碰碰胡
 		bool  Is258Score=true; 
 		bool ispengpeng = true;
@@ -864,7 +861,7 @@ public class MJHelper
 	{
 		sbyte[] ArrString=new sbyte[CNT_STRING_MAX_MAJIANG];
 		Array.Copy (cntString,ArrString, CNT_STRING_MAX_MAJIANG);
-		if(GetHuaseNum(cntString)[queHuase] > (byte)0)return 0;
+		if(GetHuaseNum(cntString)[queHuase] > 0)return 0;
 		int cntDui = 0;
 		for (int i = 0; i < CNT_STRING_MAX_MAJIANG; i++)
 		{
@@ -1084,7 +1081,7 @@ public class MJHelper
 	{
 		// Null means no winning tiles, either because a lacking-suit tile is still held or because
 		// no shape fits.
-		if(GetHuaseNum()[queHuase] > (byte)0)return null;
+		if(GetHuaseNum()[queHuase] > 0)return null;
 		List<byte> retCanHuArr = new List<byte>();
 		sbyte[] ArrString=new sbyte[CNT_STRING_MAX_MAJIANG];
 		Array.Copy (hands,ArrString, CNT_STRING_MAX_MAJIANG);

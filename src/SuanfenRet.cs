@@ -151,11 +151,10 @@ public class SuanfenRet
     public void SetHutype(long hutype0, long hutype1, long hutype2)
     {
         huname = String.Empty;
-        long hutypeint = hutype0;
         // Values outside 1..6 leave huname empty and set no hand flags.
-        if (hutypeint >= 1 && hutypeint <= 6)
+        if (hutype0 >= 1 && hutype0 <= 6)
         {
-            switch (hutypeint)
+            switch (hutype0)
             {
                 case HFO_PH:
                     isPihu = true;
