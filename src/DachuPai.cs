@@ -87,9 +87,9 @@ public class DachuPai : PaiArr
 
         for (int j = 0; j < cnPlayerNum; j++)
         {
-            foreach (Majiang paiarr in AllPai[j])
+            foreach (Majiang pai in AllPai[j])
             {
-                paiarr.Visible = false;
+                pai.Visible = false;
             }
         }
 
@@ -196,12 +196,12 @@ public class DachuPai : PaiArr
     {
         if (CurrDachuPai != null)
         {
-            byte lifaIndex = CurrDachuPai.Owner;
+            byte ownerIndex = CurrDachuPai.Owner;
             // Hide does not check Owner against cnPlayerNum the way Hide(bool) does, so Owner must
             // already be a valid seat.
-            DachuIndex[lifaIndex]--;
-            if (DachuIndex[lifaIndex] < 0)
-                DachuIndex[lifaIndex] = 0;
+            DachuIndex[ownerIndex]--;
+            if (DachuIndex[ownerIndex] < 0)
+                DachuIndex[ownerIndex] = 0;
 
             CurrDachuPai.Visible = false;
             CurrDachuPai = null;
@@ -216,12 +216,12 @@ public class DachuPai : PaiArr
     {
         if (isHu && CurrDachuPai != null)
         {
-            byte lifaIndex = CurrDachuPai.Owner;
-            if (lifaIndex < cnPlayerNum)
+            byte ownerIndex = CurrDachuPai.Owner;
+            if (ownerIndex < cnPlayerNum)
             {
-                DachuIndex[lifaIndex]--;
-                if (DachuIndex[lifaIndex] < 0)
-                    DachuIndex[lifaIndex] = 0;
+                DachuIndex[ownerIndex]--;
+                if (DachuIndex[ownerIndex] < 0)
+                    DachuIndex[ownerIndex] = 0;
             }
 
             CurrDachuPai.Visible = false;
@@ -232,12 +232,12 @@ public class DachuPai : PaiArr
     {
         for (int i = 0; i < cnPlayerNum; i++)
         {
-            foreach (Majiang paiarr in AllPai[i])
+            foreach (Majiang pai in AllPai[i])
             {
                 // Turned tiles are left out so a face-down discard is never highlighted by value.
-                if (paiarr.Visible && paiarr.PaiVal == val && !paiarr.TurnRound)
+                if (pai.Visible && pai.PaiVal == val && !pai.TurnRound)
                 {
-                    ChangeColor(paiarr, MjColor.select);
+                    ChangeColor(pai, MjColor.select);
                 }
             }
         }
@@ -250,11 +250,11 @@ public class DachuPai : PaiArr
     {
         // Always one entry per slot, 24 per seat, so positions stay aligned with the grid.
         List<byte> paiarr = new List<byte>();
-        foreach (Majiang paiarr2 in AllPai[playerindex])
+        foreach (Majiang pai in AllPai[playerindex])
         {
-            if (paiarr2.Visible)
+            if (pai.Visible)
             {
-                paiarr.Add(paiarr2.PaiVal);
+                paiarr.Add(pai.PaiVal);
             }
             else
             {

@@ -127,7 +127,7 @@ public class DeskData
         JiaBeiVal = new int[4] { 1, 1, 1, 1 };
         JinYan = new int[] { 0, 0, 0, 0 };
         isTingpai = new bool[4] { false, false, false, false };
-        isHaveGang = new bool[4] { false, false, false, false }; ;
+        isHaveGang = new bool[4] { false, false, false, false };
 
         FlgNeedGuoZhuang = false;
 

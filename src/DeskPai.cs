@@ -76,11 +76,11 @@ public class DeskPai : PaiArr
         {
             for (int row = 0; row < cnRowNum; row++)
             {
-                for (int flag = 0; flag < cnLayerNum; flag++)
+                for (int layer = 0; layer < cnLayerNum; layer++)
                 {
                     // Stack-major index: stack 5, layer 1 gives 5 * 2 + 1 = 11; adding j * 34
                     // through list order gives each seat its block.
-                    int idx = row * cnLayerNum + flag;
+                    int idx = row * cnLayerNum + layer;
                     GameObject obj = Instantiate(prefPai) as GameObject;
 
                     Majiang majp = obj.GetComponent<Majiang>();
@@ -102,10 +102,10 @@ public class DeskPai : PaiArr
     {
         for (int row = 0; row < cnRowNum; row++)
         {
-            for (int flag = 0; flag < cnLayerNum; flag++)
+            for (int layer = 0; layer < cnLayerNum; layer++)
             {
-                int idx = row * cnLayerNum + flag;
-				allPaiPos[idx] = xoffset * row + yoffset * flag;
+                int idx = row * cnLayerNum + layer;
+				allPaiPos[idx] = xoffset * row + yoffset * layer;
 
                 // Jitter of up to 3% of zoffset per tile.
                 allPaiPos[idx] += zoffset * UnityEngine.Random.Range(-1f, 1f) * 0.03f;
@@ -117,9 +117,9 @@ public class DeskPai : PaiArr
     {
         visible = true;
         Laizipi.Visible = false;
-        foreach (Majiang paiarr in AllPai)
+        foreach (Majiang pai in AllPai)
         {
-            paiarr.Visible = false;
+            pai.Visible = false;
         }
     }
 
@@ -127,17 +127,17 @@ public class DeskPai : PaiArr
     {        
         visible = false;
         Laizipi.Visible = false;
-        foreach (Majiang paiarr in AllPai)
+        foreach (Majiang pai in AllPai)
         {
-            paiarr.Visible = false;
+            pai.Visible = false;
         }
     }
 
     public void Show()
     {
-        foreach (Majiang paiarr in AllPai)
+        foreach (Majiang pai in AllPai)
         {
-            paiarr.Visible = true;
+            pai.Visible = true;
         }
     }
 
@@ -170,17 +170,17 @@ public class DeskPai : PaiArr
             {
                 for (int i = 0; i < num; i++)
                 {
-                    int num2 = PaiIndex.Count;
+                    int count = PaiIndex.Count;
                     // Same rule as Tail: take the upper tile of the last stack before the lower.
-                    if (((num2 - 2) > -1) && (PaiIndex[num2 -2] - PaiIndex[num2 -1] == 1))
+                    if (((count - 2) > -1) && (PaiIndex[count -2] - PaiIndex[count -1] == 1))
                     {
-                        AllPai[PaiIndex[num2 -2]].Visible = false;
-                        PaiIndex.RemoveAt(num2 - 2);
+                        AllPai[PaiIndex[count -2]].Visible = false;
+                        PaiIndex.RemoveAt(count - 2);
                     }
                     else
                     {
-                        AllPai[PaiIndex[num2 - 1]].Visible = false;
-                        PaiIndex.RemoveAt(num2 - 1);
+                        AllPai[PaiIndex[count - 1]].Visible = false;
+                        PaiIndex.RemoveAt(count - 1);
                     }
                 }
             }
@@ -208,18 +208,17 @@ public class DeskPai : PaiArr
         // hidden.
         PaiIndex.Clear();
 
-        byte startPlayerSaizi = 0;
         // Example: dice 3,4,2,5 give total 14 and start sum 7; with dealer 0 the start seat is (0
         // + 7 - 1) % 4 = 2 and resLeng is 16 - 14 = 2.
         byte totalSaizi = (byte)(saizi[0] + saizi[1] + saizi[2] + saizi[3]);
-        startPlayerSaizi = (byte)(saizi[0] + saizi[1]);
+        byte startPlayerSaizi = (byte)(saizi[0] + saizi[1]);
 
 
         int startPlayerSeat = 0;
         int resLeng = 0;
         if (totalSaizi < 18)
         {
-            startPlayerSeat = ((zhuangIdx + startPlayerSaizi - 1) % 4);
+            startPlayerSeat = ((zhuangIdx + startPlayerSaizi - 1) % cnPlayerNum);
             resLeng = 16 - totalSaizi;
         }
         else
@@ -258,14 +257,7 @@ public class DeskPai : PaiArr
                     Transform targetTrans = Tail.transform;
                     LaiziPi.transform.position = targetTrans.position;
                     LaiziPi.transform.rotation = targetTrans.rotation;
-                    if (playanim)
-                    {
-                        Tail.PlayAni(MjAni.mjNextAni,true);
-                    }
-                    else
-                    {
-                        Tail.PlayAni(MjAni.mjNextAni,false);
-                    }
+                    Tail.PlayAni(MjAni.mjNextAni, playanim);
 
                 }
                 else

@@ -36,8 +36,7 @@ public class EffectHelper : MonoBehaviour
         // key.
         for (int i = 0; i < (int)EffectNameIndex.EffectMax; i++)
         {
-            List<GameObject> temp = new List<GameObject>();
-            dicAlleff.Add((EffectNameIndex)i, temp);
+            dicAlleff.Add((EffectNameIndex)i, new List<GameObject>());
         }
     }
 

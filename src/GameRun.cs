@@ -675,14 +675,14 @@ public class GameRun:MonoBehaviour
         PaiArr.SetLaizi(laiziArr, gangArr);
         currDeskData.CaifuPower = caifu;
         currDeskData.DeskDijin = dijin * caifu;
-        byte[] realPalyerIndex = new byte[4];
+        byte[] realPlayerIndex = new byte[4];
         // Seat ids 0 to 3 map to local indices; isTingPai is read by i, since DealMsg_4_60 already
         // stores it by local index.
         for (byte i = 0; i < 4; i++)
         {
-            realPalyerIndex[i] = Desk.GetPlayerIndexBySiteId(i);
-            currDeskData.JiaBeiVal[realPalyerIndex[i]] = Desk.Players[realPalyerIndex[i]].JiabeiNum;
-            currDeskData.JinYan[realPalyerIndex[i]] = Desk.Players[realPalyerIndex[i]].JinYan;
+            realPlayerIndex[i] = Desk.GetPlayerIndexBySiteId(i);
+            currDeskData.JiaBeiVal[realPlayerIndex[i]] = Desk.Players[realPlayerIndex[i]].JiabeiNum;
+            currDeskData.JinYan[realPlayerIndex[i]] = Desk.Players[realPlayerIndex[i]].JinYan;
             if (isTingPai[i] > 0)
             {
                 currDeskData.isTingpai[i] = true;
@@ -717,10 +717,10 @@ public class GameRun:MonoBehaviour
             if (dachuArr[i][0] > 0)
             {
                 // Each record in dachuArr is read as [operation, seat id, tile]; the seat id goes
-                // through realPalyerIndex to become a local player index, so records must be in
+                // through realPlayerIndex to become a local player index, so records must be in
                 // play order.
                 PaiOper oper = (PaiOper)dachuArr[i][0];
-                byte playIndex = realPalyerIndex[dachuArr[i][1]];
+                byte playIndex = realPlayerIndex[dachuArr[i][1]];
                 byte index;
                 byte pai = dachuArr[i][2];
                 switch (oper)
@@ -736,7 +736,7 @@ public class GameRun:MonoBehaviour
                         // For chi and peng the melding player is taken from the record that
                         // follows, not from this one, and the two following records must exist or
                         // indexing past the end throws.
-                        index = realPalyerIndex[dachuArr[i + 1][1]];
+                        index = realPlayerIndex[dachuArr[i + 1][1]];
                         // The meld is stored by its lowest tile among the three records, so a chi
                         // holding 5, 3 and 4 is kept as 3.
                         byte chipai = pai;
@@ -760,7 +760,7 @@ public class GameRun:MonoBehaviour
                         // For an exposed kong the owner also comes from the next record, and the
                         // three records after this one are consumed, so four entries make up one
                         // kong.
-                        index = realPalyerIndex[dachuArr[i + 1][1]];
+                        index = realPlayerIndex[dachuArr[i + 1][1]];
                         cpg[index].Add(pai);
                         cpgoper[index].Add(oper);
                         dachuArr[i + 1][0] = 0;
@@ -813,7 +813,7 @@ public class GameRun:MonoBehaviour
         if (waitfor > 1)
         {
             // The last record's seat gives the player whose discard is still on the table.
-            otherdapai = realPalyerIndex[dachuArr[dachuArr.Count - 1][1]];
+            otherdapai = realPlayerIndex[dachuArr[dachuArr.Count - 1][1]];
         }
         playerHandsPai.ReConncet(hands, mypai);
         playerCpgPai.ReConnect(cpg, cpgoper);
@@ -951,24 +951,24 @@ public class GameRun:MonoBehaviour
         // animation.
         GameMsg.Self.SendMsg_4_10();
     }
-    IEnumerator playQipaiAni(byte palyeridx,PaiOper oper,byte pai)
+    IEnumerator playQipaiAni(byte playeridx,PaiOper oper,byte pai)
     {
         playerDachupai.ClearDachu();
         yield return 1;
         if (oper == PaiOper.OPER_DAOPAI)
         {
-            if (currDeskData.isHaveGang[palyeridx])
+            if (currDeskData.isHaveGang[playeridx])
             {
                 playerCpgPai.gangTurnRound();
             }
             playerDeskPai.Fapai(1, true);
-            playerHandsPai.Qipai(palyeridx, oper, pai);
+            playerHandsPai.Qipai(playeridx, oper, pai);
         }
         else if (oper == PaiOper.OPER_HAIDILAO)
         {
             playerDeskPai.Fapai(1, true);
-            playerHandsPai.Qipai(palyeridx, oper, pai);
-            if (palyeridx == 0)
+            playerHandsPai.Qipai(playeridx, oper, pai);
+            if (playeridx == 0)
             {
                 playerHandsPai.OpenEvents(false);
             }
@@ -983,8 +983,8 @@ public class GameRun:MonoBehaviour
                 || oper == PaiOper.OPER_BUHUA)//自己的明杠，补杠，暗杠，皮子，痞子暨赖子，补花暨白板牌
             {
                 playerDeskPai.Fapai(1, false);
-                playerHandsPai.Qipai(palyeridx, oper, pai);
-                if (palyeridx == 0)
+                playerHandsPai.Qipai(playeridx, oper, pai);
+                if (playeridx == 0)
                 {
                     playerHandsPai.OpenEvents(false);
                     yield return new WaitForSeconds(0.3f);
@@ -993,7 +993,7 @@ public class GameRun:MonoBehaviour
         }
         // The local player's draw checks run before input is enabled again, so the player cannot
         // discard before the choices are shown.
-        if (palyeridx == 0)
+        if (playeridx == 0)
         {
             if (oper == PaiOper.OPER_HAIDILAO || currDeskData.isTingpai[0])
             { 
@@ -1065,7 +1065,7 @@ public class GameRun:MonoBehaviour
         // Other players' hands in ting are sorted without the extra flag used for normal discards.
         if (!currDeskData.isTingpai[playIndex])
         {
-            playerHandsPai.SortHandsPai(playIndex, playIndex == 0 ? false : true);
+            playerHandsPai.SortHandsPai(playIndex, playIndex != 0);
         }
         else 
         {

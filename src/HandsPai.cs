@@ -12,7 +12,7 @@ public class HandsPai : PaiArr
 {
     private const int cnPaiNum = 14;
 
-    private List<Majiang>[] AllPai = new List<Majiang>[4];
+    private List<Majiang>[] AllPai = new List<Majiang>[cnPlayerNum];
     private Vector3[] allPaiPos = new Vector3[cnPaiNum];
     public event MjClick eventsHandsPai;
     /// <summary>
@@ -57,11 +57,11 @@ public class HandsPai : PaiArr
     /// </summary>
     void Start()
     {
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < cnPlayerNum; ++i)
             AllPai[i] = new List<Majiang>();
         InitAllPos();
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < cnPlayerNum; ++i)
         {
             for (int j = 0; j < cnPaiNum; ++j)
             {
@@ -108,7 +108,7 @@ public class HandsPai : PaiArr
 
     public void Init()
     {
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < cnPlayerNum; ++i)
             for (int j = 0; j < cnPaiNum; ++j)
             {
                 AllPai[i][j].SetLocalPos(allPaiPos[j]);
@@ -377,7 +377,7 @@ public class HandsPai : PaiArr
                 {
                     if (playerIndex == 0)
                     {
-                        FindAndHide((byte)(val), playerIndex);
+                        FindAndHide(val, playerIndex);
                         FindAndHide((byte)(val + 2), playerIndex);
                     }
                     else
@@ -388,7 +388,7 @@ public class HandsPai : PaiArr
                 {
                     if (playerIndex == 0)
                     {
-                        FindAndHide((byte)(val), playerIndex);
+                        FindAndHide(val, playerIndex);
                         FindAndHide((byte)(val + 1), playerIndex);
                     }
                     else
@@ -399,8 +399,8 @@ public class HandsPai : PaiArr
                 {
                     if (playerIndex == 0)
                     {
-                        FindAndHide((byte)(val), playerIndex);
-                        FindAndHide((byte)(val), playerIndex);
+                        FindAndHide(val, playerIndex);
+                        FindAndHide(val, playerIndex);
                     }
                     else
                         FindRndPaiHide(playerIndex, 2);
@@ -412,9 +412,9 @@ public class HandsPai : PaiArr
                 {
                     if (playerIndex == 0)
                     {
-                        FindAndHide((byte)(val), playerIndex);
-                        FindAndHide((byte)(val), playerIndex);
-                        FindAndHide((byte)(val), playerIndex);
+                        FindAndHide(val, playerIndex);
+                        FindAndHide(val, playerIndex);
+                        FindAndHide(val, playerIndex);
                     }
                     else
                         FindRndPaiHide(playerIndex, 3);
@@ -424,10 +424,10 @@ public class HandsPai : PaiArr
                 {
                     if (playerIndex == 0)
                     {
-                        FindAndHide((byte)(val), playerIndex);
-                        FindAndHide((byte)(val), playerIndex);
-                        FindAndHide((byte)(val), playerIndex);
-                        FindAndHide((byte)(val), playerIndex);
+                        FindAndHide(val, playerIndex);
+                        FindAndHide(val, playerIndex);
+                        FindAndHide(val, playerIndex);
+                        FindAndHide(val, playerIndex);
                     }
                     else
                         FindRndPaiHide(playerIndex, 4);
@@ -437,7 +437,7 @@ public class HandsPai : PaiArr
             case PaiOper.OPER_BGANG:
                 {
                     if (playerIndex == 0)
-                        FindAndHide((byte)(val), playerIndex);
+                        FindAndHide(val, playerIndex);
                     else
                         FindRndPaiHide(playerIndex, 1);
                 }
@@ -445,7 +445,7 @@ public class HandsPai : PaiArr
             case PaiOper.OPER_PIZI:
                 {
                     if (playerIndex == 0)
-                        FindAndHide((byte)(val), playerIndex);
+                        FindAndHide(val, playerIndex);
                     else
                         FindRndPaiHide(playerIndex, 1);
                 }
@@ -453,7 +453,7 @@ public class HandsPai : PaiArr
             case PaiOper.OPER_LAIZIG:
                 {
                     if (playerIndex == 0)
-                        FindAndHide((byte)(val), playerIndex);
+                        FindAndHide(val, playerIndex);
                     else
                         FindRndPaiHide(playerIndex, 1);
                 }
@@ -461,7 +461,7 @@ public class HandsPai : PaiArr
             case PaiOper.OPER_BUHUA:
                 {
                     if (playerIndex == 0)
-                        FindAndHide((byte)(val), playerIndex);
+                        FindAndHide(val, playerIndex);
                     else
                         FindRndPaiHide(playerIndex, 1);
                 }
@@ -507,11 +507,11 @@ public class HandsPai : PaiArr
                 FindpaiChangecol((byte)(val + 2));
                 break;
             case PaiOper.OPER_CHI_M:
-                FindpaiChangecol((byte)(val));
+                FindpaiChangecol(val);
                 FindpaiChangecol((byte)(val + 2));
                 break;
             case PaiOper.OPER_CHI_R:
-                FindpaiChangecol((byte)(val));
+                FindpaiChangecol(val);
                 FindpaiChangecol((byte)(val + 1));
                 break;
             case PaiOper.OPER_PENG:
@@ -770,14 +770,14 @@ public class HandsPai : PaiArr
     /// </summary>
     public void SetLeftPai(List<byte>[] PlayerHandpai, byte[] lastpai)
     {
-        int[] num = new int[4];
+        int[] num = new int[cnPlayerNum];
 
-        for (byte i = 1; i < 4; i++)
+        for (byte i = 1; i < cnPlayerNum; i++)
         {
             num[i] = getPlayerVisPai(i);
         }
 
-        for (byte i = 1; i < 4; i++)
+        for (byte i = 1; i < cnPlayerNum; i++)
         {
 
             foreach (Majiang item in AllPai[i])
@@ -831,7 +831,7 @@ public class HandsPai : PaiArr
     /// </summary>
     public Majiang GetLookAtPai()
     {
-        for (byte i = 0; i < 4; i++)
+        for (byte i = 0; i < cnPlayerNum; i++)
         {
             if (GameRun.Self.currDeskData.HaveHupai[i] > 0)
             {
@@ -856,7 +856,7 @@ public class HandsPai : PaiArr
     {
         if (ret == 1)
         {
-            for (byte i = 0; i < 4; i++)
+            for (byte i = 0; i < cnPlayerNum; i++)
             {
                 if (GameRun.Self.currDeskData.HaveHupai[i] > 0)
                 {
@@ -871,7 +871,7 @@ public class HandsPai : PaiArr
         }
         else if (ret == 2)
         {
-            for (byte i = 0; i < 4; i++)
+            for (byte i = 0; i < cnPlayerNum; i++)
             {
                 if (GameRun.Self.currDeskData.HaveHupai[i] == 0)
                 {
@@ -886,7 +886,7 @@ public class HandsPai : PaiArr
         else if (ret == 3)
         {
             To3D();
-            for (byte i = 0; i < 4; i++)
+            for (byte i = 0; i < cnPlayerNum; i++)
             {
                 for (int j = 0; j < cnPaiNum; j++)
                 {
@@ -923,7 +923,7 @@ public class HandsPai : PaiArr
     /// </summary>
     public void ReConncet(byte[] hands, List<byte> mypai)
     {
-        for (byte i = 1; i < 4; i++)
+        for (byte i = 1; i < cnPlayerNum; i++)
         {
 
             AllPai[i][0].Visible = true;

@@ -11,14 +11,11 @@ public class InitByScreenSize : MonoBehaviour
             screenWidth = 640;
         }
 
-        float height = 1.55f;
-        float orthographicSize = 1.3f;
-
         // Maps width 854 to 0 and 640 to 1, clamped. Example: 747 gives 0.5, height 1.745 and size
         // 1.5.
         float mx = Mathf.InverseLerp(854, 640, screenWidth);
-        height = Mathf.Lerp(1.55f, 1.94f, mx);
-        orthographicSize = Mathf.Lerp(1.3f, 1.7f, mx);
+        float height = Mathf.Lerp(1.55f, 1.94f, mx);
+        float orthographicSize = Mathf.Lerp(1.3f, 1.7f, mx);
 
         transform.localPosition = new Vector3(0, height, -5);
         camera.orthographicSize = orthographicSize;

@@ -46,8 +46,7 @@ public class MessageDate
 
     public int ReadInt32()
     {
-        int val = BitConverter.ToInt32(Read(4), 0);
-        return val;
+        return BitConverter.ToInt32(Read(4), 0);
     }
 
     public long ReadInt64()
